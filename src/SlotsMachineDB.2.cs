@@ -243,10 +243,6 @@ public partial class SlotsMachineDB : DataBase {
         set { m_IsStartFreeSpin = value; }
 	}
 
-	public MissionDB.MissionInfo V_NowMission {
-        get { return m_NowMission; }
-	}
-
 	public bool V_IsLeftMiniGame
 	{
 		get

@@ -794,4 +794,66 @@ public partial class SlotsMachineDB : DataBase
             m_PlayerTable.Right = string.Empty;
         }
     }
+    public List<string> V_ALLTopCollectName
+    {
+        get { return m_ALLTopCollectName; }
+    }
+
+    public string V_LockWildSound
+    {
+        get { return m_LockWildSound; }
+    }
+
+    public string V_FreespinWildSound
+    {
+        get { return m_FreeSpinWildSound; }
+    }
+
+    public string V_Respin
+    {
+        get { return m_Respin; }
+    }
+
+    public string V_MiddleBigIcon
+    {
+        get { return m_MiddleBigIcon; }
+    }
+
+    public string V_TurntableType
+    {
+        get { return m_TurntableType; }
+    }
+
+    public bool V_WildFreeSpin
+    {
+        get { return m_WildFreeSpin; }
+    }
+
+    private void ReadSlotsConfig()
+    {
+    }
+
+    private void ResetSpecRuleVal()
+    {
+    }
+
+    private void ResetRewardLine()
+    {
+    }
+
+    private void CleanAllLockWild()
+    {
+    }
+
+    private void CleanAllLockIcon()
+    {
+    }
+
+    private void CheckAddIcon(int index)
+    {
+    }
+
+    private void CheckLongIcon2()
+    {
+    }
 }

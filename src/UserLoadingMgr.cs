@@ -65,6 +65,7 @@ public class UserLoadingMgr : ViewBase, EventHandler
 			// Only a player before this tutorial step loads a pack; everyone else counts as
 			// loaded, or the bar would wait at 75% for LoadResFinsh_CallBack.
 			PackNameRes = m_ControlMgr.m_DBMgr.F_GetStrById(50014);
+			m_ControlMgr.m_ResHelper.F_StartDownLoadResPack("ms2/" + PackNameRes + ".ab", "ms2/" + PackNameRes + ".ab", PackNameRes, LoadResFinsh_CallBack);
 		}
 		else m_IfLoadEnd = true;
 	}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The "Scence" scene: the lobby.
+/// </summary>
+public static class LobbyScene
+{
+    public static void Build()
+    {
+        new GameObject("ScenceView");
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A machine's wild-change rule.
+/// </summary>
+public class ChangeWild
+{
+}

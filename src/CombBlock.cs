@@ -1,0 +1,6 @@
+/// <summary>
+/// A machine's combined-block rule.
+/// </summary>
+public class CombBlock
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays ads.
+/// </summary>
+public class GoogleAdmobHelper : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An icon that spans several cells of a reel.
+/// </summary>
+public class LongIcon
+{
+    public string[] show;
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Plays music and sound effects, each on an AudioSource of its own.
+/// </summary>
+public class SoundMgr
+{
+    private ControlMgr m_ControlMgr;
+    private List<AudioSource> m_Sources = new List<AudioSource>();
+
+    public SoundMgr(ControlMgr controlMgr)
+    {
+        m_ControlMgr = controlMgr;
+    }
+
+    public AudioSource F_PlayNewAudioClip(AudioClip clip, bool loop)
+    {
+        m_Sources.RemoveAll(s => s == null || !s.isPlaying);
+        AudioSource source = m_ControlMgr.gameObject.AddComponent<AudioSource>();
+        source.clip = clip;
+        source.loop = loop;
+        source.Play();
+        m_Sources.Add(source);
+        return source;
+    }
+
+    public bool F_IsPlayingSoundEff(AudioClip clip)
+    {
+        return m_Sources.Exists(s => s != null && s.clip == clip && s.isPlaying);
+    }
+}
