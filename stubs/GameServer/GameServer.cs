@@ -2,7 +2,8 @@
 //   POST /ACTION  form fields (application/x-www-form-urlencoded, query fields too) -> the
 //                 handler registered for ACTION (the path's last segment), reply XML text;
 //                 unknown action -> 404.
-//   GET /PATH     a file from the data folder (res packs ms2/NAME.ab, images, ...), else 404.
+//   GET /PATH     a file from the data folder (res packs ms2/NAME.ab, images, ...), else 404;
+//                 a res pack ms2/NAME.ab kept as the folder ms2/NAME is zipped on the fly.
 // Data folder: the constructor's argument, else the setting SLOTS_SERVER_DATA (environment
 // variable), else ServerData/ beside the program (stubs/ServerData is copied there).
 // Actions: a method anywhere in this partial class marked [ServerAction("name")] with the shape
@@ -14,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -198,6 +200,18 @@ namespace GameServerStub
             {
                 string file = Path.GetFullPath(Path.Combine(DataFolder, path.TrimStart('/')));
                 bool inside = file.StartsWith(DataFolder + Path.DirectorySeparatorChar, StringComparison.Ordinal);
+                string packFolder = Path.ChangeExtension(file, null);
+                if (inside && !File.Exists(file) && file.EndsWith(".ab") && Directory.Exists(packFolder))
+                {
+                    // A res pack is kept as a folder of its entries and zipped when asked for.
+                    Console.WriteLine("[server] GET " + path);
+                    using (MemoryStream zip = new MemoryStream())
+                    {
+                        ZipFile.CreateFromDirectory(packFolder, zip);
+                        Reply(context, 200, "application/octet-stream", zip.ToArray());
+                    }
+                    return;
+                }
                 if (!inside || !File.Exists(file))
                 {
                     Console.WriteLine("[server] GET " + path + " -> 404");
