@@ -98,6 +98,10 @@ public static class Game
                 return string.Empty;
             case "show":
                 return Show();
+            case "push":
+                Firebase.Messaging.FirebaseMessaging.Deliver(line.Trim().Substring(4).Trim());
+                Frames(FrameTime);
+                return string.Empty;
             case "quit":
                 return null;
         }

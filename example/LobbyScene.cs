@@ -8,5 +8,6 @@ public static class LobbyScene
     public static void Build()
     {
         new GameObject("ScenceView");
+        GiftItem.Build();
     }
 }

@@ -18,7 +18,7 @@ public class AppsFlyerHelper : ViewBase
         Debug.LogError("AppsFlyer初始化中");
         AppsFlyer.setAppsFlyerKey(developerKey);
         AppsFlyer.setAppID(androidPackageName);
-        AppsFlyer.init(developerKey, "AppsFlyerTrackerCallbacks");
+        AppsFlyer.init(developerKey, "AppsFlyerHelper");
     }
 
     public void Purchase(string revenue, string purchaseId)

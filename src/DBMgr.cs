@@ -100,5 +100,6 @@ public class DBMgr
 
     public void CreatMessageReceived(string body)
     {
+        m_SettingDB.F_AddNew(body);
     }
 }

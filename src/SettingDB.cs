@@ -16,6 +16,7 @@ public class SettingDB : DataBase
     public class NewsInfo
     {
         public string NewsTime;
+        public string NewsBody;
     }
 
     public class LastPurchaseInfo
@@ -34,10 +35,19 @@ public class SettingDB : DataBase
     public string SpinTurntable2_Type;
     public string SpinTurntable2_value;
     public int V_ActivityInfoNum;
-    public int V_NewInfoNum;
-    public string V_NewsTime;
     public string V_NoAlertCoins;
     public int V_ShowActiveIndex;
+
+    public int V_NewInfoNum
+    {
+        get { return PlayerPrefs.GetInt("V_NewInfoNum", 0); }
+        set { PlayerPrefs.SetInt("V_NewInfoNum", value); }
+    }
+
+    public string V_NewsTime
+    {
+        get { return PlayerPrefs.GetString("V_NewsTime", "0"); }
+    }
 
     public int V_Effect
     {
@@ -190,9 +200,25 @@ public class SettingDB : DataBase
         return 0f;
     }
 
+    /// <summary>
+    /// Index 0 is the newest; NewsTime is the time it came in, as V_NewsTime.
+    /// </summary>
     public NewsInfo F_GetNewByIndex(int index)
     {
-        return null;
+        int num = V_NewInfoNum - 1 - index;
+        NewsInfo info = new NewsInfo();
+        info.NewsTime = PlayerPrefs.GetString("NewsTime_" + num);
+        info.NewsBody = PlayerPrefs.GetString("NewsBody_" + num);
+        return info;
+    }
+
+    public void F_AddNew(string body)
+    {
+        int num = V_NewInfoNum;
+        PlayerPrefs.SetString("NewsTime_" + num, System.DateTime.Now.ToString("yyyy_M_d_H_m_s"));
+        PlayerPrefs.SetString("NewsBody_" + num, body);
+        V_NewInfoNum = num + 1;
+        PlayerPrefs.Save();
     }
 
     public LastPurchaseInfo GetLastPurchase()
