@@ -33,6 +33,7 @@ public static class Game
         SceneManager.RegisterScene("Login", LoginScene.Build);
         SceneManager.RegisterScene("Scence", LobbyScene.Build);
         SceneManager.LoadScene("Login");
+        Alerts.Register();
         Frames(FrameTime);
     }
 

@@ -59,6 +59,8 @@ public enum EM_AlertStyle
     QuestAlert_MegaWin,
     BackToLobbyAd,
     DailyTurntable,
+    FreeSpinEnd,
+    FreeBet,
 }
 
 public enum EM_AccoutStyle
