@@ -32,6 +32,7 @@ public static class Game
         EngineLoop.Reset();
         SceneManager.RegisterScene("Login", LoginScene.Build);
         SceneManager.RegisterScene("Scence", LobbyScene.Build);
+        SceneManager.RegisterScene("Machine", MachineScene.Build);
         SceneManager.LoadScene("Login");
         Frames(FrameTime);
     }
@@ -98,6 +99,13 @@ public static class Game
                 return string.Empty;
             case "show":
                 return Show();
+            case "enter":
+                // What the machine list would do: set up the machine with the mission, then open it.
+                DBMgr db = ControlMgr.V_Instance.m_DBMgr;
+                db.m_slotsDB.F_InitSlots(db.m_MissionDB.F_GetChapterInfoByName(words[1]));
+                SceneManager.LoadScene("Machine");
+                Frames(FrameTime);
+                return string.Empty;
             case "quit":
                 return null;
         }

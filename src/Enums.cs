@@ -89,6 +89,8 @@ public enum EM_MulitiplyType
 public enum EM_RewardStyle
 {
     noReward,
+    normalReward,
+    freeSpinReward,
 }
 
 public enum EM_SlotPanelType

@@ -638,6 +638,103 @@ public partial class SlotsMachineDB : DataBase {
 			m_ControlMgr.m_EventMgr.SendEvent (EM_GAMEEVENT.TimeBar, "1", null);
 		}
 	}
+	//转动
+	public void F_SpinServer()
+	{
+		// Short of coins, the spin is refused here and no request is posted.
+		m_IsMoneyNotCanSpin = m_MoneyNotEnough;
+		if (m_IsMoneyNotCanSpin) {
+			m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.slotsResultOk, null, null);
+			return;
+		}
+		NetManager.RequestCallbackStringTable c = Spin_CallBack;
+		Hashtable par = new Hashtable();
+		par.Add("line", m_lineNum);
+		par.Add("bet", m_selMult);
+		par.Add("sid", m_NowMission.Id);
+		par.Add("aid", m_ControlMgr.m_DBMgr.m_LvDB.V_FBAccount);
+		par.Add("test", m_ControlMgr.m_PhoneHelper.AdminTestValue);
+		m_ControlMgr.m_PhoneHelper.AdminTestValue = string.Empty;
+		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("spin", par, c, true);
+	}
+	/// <summary>
+	/// The reply's result holds win ("ruleId_icons_bonus" joined by '|'), spe ("line,icon,cells"
+	/// joined by '|', cells joined by '_'), free (free spins won), mult (0 for none) and play.
+	/// </summary>
+	private void Spin_CallBack(string xml)
+	{
+		m_xmlDoc.XmlResolver = null;
+		m_xmlDoc.LoadXml(xml);
+		XmlNode Nodes = m_xmlDoc.SelectSingleNode("root/result");
+		InitSlotsLine();
+		m_winLine.Clear();
+		m_winPoint.Clear();
+		m_winNum.Clear();
+		m_winLineList.Clear();
+		m_winLineBonus.Clear();
+		m_speLine.Clear();
+		m_spePoint.Clear();
+		m_spePos.Clear();
+		m_SpinInFreeSpin = m_NowMission.FreeTime > 0;
+		string win = Nodes.Attributes["win"].Value;
+		if (win != string.Empty) {
+			foreach (string line in win.Split('|')) {
+				string[] lineArr = line.Split('_');
+				int ruleId = int.Parse(lineArr[0]);
+				string[] icons = lineArr[1].Split(',');
+				SortWinSlotsLine(ruleId, lineArr[1]);
+				List<string> cells = new List<string>(m_ControlMgr.m_DBMgr.m_RuleConfig.F_GetRuleInfoById(ruleId).Split(','));
+				m_winLine.Add(ruleId);
+				m_winPoint.Add(int.Parse(icons[0]));
+				m_winNum.Add(icons.Length);
+				m_winLineList.Add(string.Join(",", cells.GetRange(0, icons.Length).ToArray()));
+				m_winLineBonus.Add(lineArr[2]);
+				m_lastWin += long.Parse(lineArr[2]);
+			}
+		}
+		string spe = Nodes.Attributes["spe"].Value;
+		if (spe != string.Empty) {
+			foreach (string speWin in spe.Split('|')) {
+				SplitSpecWinStr(speWin);
+				int iconId = m_spePoint[m_spePoint.Count - 1];
+				HandleSpecialInfo(iconId);
+				foreach (string cell in m_spePos[m_spePos.Count - 1].Split('_')) {
+					m_slotsIcon[int.Parse(cell)] = iconId;
+				}
+			}
+		}
+		m_FreeBet = int.Parse(Nodes.Attributes["mult"].Value);
+		if (m_FreeBet > 0) {
+			m_lastWin *= m_FreeBet;
+		}
+		int free = int.Parse(Nodes.Attributes["free"].Value);
+		m_SlotsResult = free > 0 ? EM_RewardStyle.freeSpinReward : (m_lastWin > 0 ? EM_RewardStyle.normalReward : EM_RewardStyle.noReward);
+		// A free spin is counted and its win added to the round; new free spins start or extend it.
+		if (m_SpinInFreeSpin) {
+			m_NowMission.FreeTime--;
+			m_NowMission.FreeBonusAll += m_lastWin;
+		} else if (free > 0) {
+			m_NowMission.FreeAll = 0;
+			m_NowMission.FreeBonusAll = 0;
+		}
+		if (free > 0) {
+			m_IsNewFreeSpin = true;
+			m_FreeNewNum = free;
+			m_NowMission.FreeTime += free;
+			m_NowMission.FreeAll += free;
+		}
+		m_InFreeSpin = m_NowMission.FreeTime > 0;
+		if (m_SpinInFreeSpin && !m_InFreeSpin) {
+			m_IsEndFreeSpin = true;
+			m_FreeEndAllNum = m_NowMission.FreeAll;
+			m_FreeEndWin = m_NowMission.FreeBonusAll;
+		}
+		stuffSlotsIcon2();
+		OutTheSlotsIconData();
+		CheckSpecAndShow2();
+		m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.slotsResultOk, null, null);
+		TimeBar_CallBack(xml);
+	}
 	
 	//每日游戏
 	public void DailyBarFirst(string xml)
