@@ -47,6 +47,16 @@ public class GameConsole_pre : ViewBase, EventHandler
         {
             m_IsSpin = false;
             m_ControlMgr.m_DBMgr.m_LvDB.F_ChangePlayerPoint(m_ControlMgr.m_DBMgr.m_slotsDB.V_LastWin);
+            // The round's end shows under the last spin's multiplier, which closes first.
+            if (m_ControlMgr.m_DBMgr.m_slotsDB.V_FirstEndFreeSpin)
+            {
+                m_ControlMgr.m_DBMgr.m_slotsDB.V_FirstEndFreeSpin = false;
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FreeSpinEnd, string.Empty);
+            }
+            if (m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeBet != 0)
+            {
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FreeBet, string.Empty);
+            }
         }
     }
 }

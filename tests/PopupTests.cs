@@ -127,6 +127,10 @@ public class PopupTests
         db.V_LastWin = 1000;
         SetPrivate(db, "m_FreeBet", bet);
         SetPrivate(db, "m_slotsIcon", new List<int> { icon, 1, 2, 3, 4, 5, 6, 7, 1, 2, 3, 4, 5, 6, 7 });
+        db.V_IconEachRow = new List<int> { 3, 3, 3, 3, 3 };
+        db.V_RowPexL = 184;
+        db.V_RowPexW = 150;
+        TestGame.Ctrl.m_DBMgr.m_RewardConfig.F_InitIconPos(0);
         TestGame.Ctrl.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FreeBet, string.Empty);
         return db;
     }
@@ -183,6 +187,7 @@ public class PopupTests
         GameObject[] worms = GameObject.AllObjects().Where(o => o.name == "PositionBonusSon").ToArray();
         Assert.Equal(3, worms.Length);
         Assert.All(worms, w => Assert.Equal("SlotsAndReward", w.transform.parent.gameObject.tag));
+        Assert.Equal(new Vector3(-368, 0, -223), worms[1].transform.localPosition);
         Assert.Equal("8_0", worms[0].GetComponent<UISprite>().spriteName);
         TestGame.Run("wait 0.5");
         Assert.DoesNotContain(GameObject.AllObjects(), o => o.name == "PositionBonusSon");
