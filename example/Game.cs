@@ -32,7 +32,9 @@ public static class Game
         EngineLoop.Reset();
         SceneManager.RegisterScene("Login", LoginScene.Build);
         SceneManager.RegisterScene("Scence", LobbyScene.Build);
+        SceneManager.RegisterScene("Machine", MachineScene.Build);
         SceneManager.LoadScene("Login");
+        Alerts.Register();
         Frames(FrameTime);
     }
 
@@ -100,6 +102,13 @@ public static class Game
                 return Show();
             case "push":
                 Firebase.Messaging.FirebaseMessaging.Deliver(line.Trim().Substring(4).Trim());
+                Frames(FrameTime);
+                return string.Empty;
+            case "enter":
+                // What the machine list would do: set up the machine with the mission, then open it.
+                DBMgr db = ControlMgr.V_Instance.m_DBMgr;
+                db.m_slotsDB.F_InitSlots(db.m_MissionDB.F_GetChapterInfoByName(words[1]));
+                SceneManager.LoadScene("Machine");
                 Frames(FrameTime);
                 return string.Empty;
             case "quit":

@@ -59,6 +59,8 @@ public enum EM_AlertStyle
     QuestAlert_MegaWin,
     BackToLobbyAd,
     DailyTurntable,
+    FreeSpinEnd,
+    FreeBet,
 }
 
 public enum EM_AccoutStyle
@@ -89,6 +91,8 @@ public enum EM_MulitiplyType
 public enum EM_RewardStyle
 {
     noReward,
+    normalReward,
+    freeSpinReward,
 }
 
 public enum EM_SlotPanelType
