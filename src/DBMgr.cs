@@ -90,6 +90,7 @@ public class DBMgr
 
     public void F_ChangeScence(string sceneName)
     {
+        m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ClearScence, null);
         if (sceneName == "Quit")
         {
             Application.Quit();

@@ -1,7 +1,22 @@
+using System.Collections;
+using System.Xml;
+
 /// <summary>
 /// Facebook friend invitations.
 /// </summary>
 public class FriendGiftDB : DataBase
 {
     public bool V_IsFBFriendInvited;
+
+    public override void F_GetGameDataFromServer()
+    {
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("gift", new Hashtable(), Friend_CallBack, false);
+    }
+
+    private void Friend_CallBack(string xml)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        V_IsFBFriendInvited = doc.SelectSingleNode("root/friend").Attributes["invited"].Value == "1";
+    }
 }

@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Xml;
 
 /// <summary>
 /// The player: level, coins, bets and the lobby's player data.
@@ -40,40 +42,123 @@ public class LvDB : DataBase
     public bool V_IsFbLogin;
     public int V_Level;
     public List<string> V_NextOpenMission = new List<string>();
-    public PigInfo V_PigInfo;
+    public PigInfo V_PigInfo = new PigInfo();
     public string V_UserId;
     public bool V_isNew;
+    private List<string> m_Ctrls = new List<string>();
+    private string m_ExitInfo;
+    private string m_Badge;
+    private string m_RactType;
+
+    /// <summary>
+    /// The player's information is also asked for at start, so that the lobby's Start already
+    /// knows it (the welcome for a new player).
+    /// </summary>
+    public override void F_GetGameDataFromServer()
+    {
+        Hashtable hashtable = new Hashtable();
+        hashtable.Add("box", "1");
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getSlotDynamicInfo", hashtable, Information_CallBack, false);
+    }
 
     public void DayBonus_CallBack(string xml)
     {
+        V_DailyTurntable = List(Attr(Node(xml, "daybonus"), "turntable", string.Empty));
     }
 
     public void ExitInfo_CallBack(string xml)
     {
+        m_ExitInfo = Text(xml, "exit");
     }
 
     public void GetBadge_CallBack(string xml)
     {
+        m_Badge = Text(xml, "badge");
     }
 
     public void GetRactType_CallBack(string xml)
     {
+        m_RactType = Text(xml, "racetype");
     }
 
+    /// <summary>
+    /// Avatar "-1" (none given) leaves the shown icon; Facebook id "0" means none.
+    /// </summary>
     public void Information_CallBack(string xml)
     {
+        XmlNode node = Node(xml, "user");
+        V_Level = int.Parse(Attr(node, "level", "0"));
+        V_GetNowPoint = long.Parse(Attr(node, "coins", "0"));
+        V_isNew = Attr(node, "isNew", "0") == "1";
+        V_IsFBFirstLogin = Attr(node, "fbFirst", "0") == "1";
+        InfoAvatar = Attr(node, "avatar", "-1");
+        InformationFBID = Attr(node, "fbid", "0");
+        V_PigInfo.PigRate = Attr(node, "pig", "0");
+        m_Ctrls = List(Attr(node, "ctrls", string.Empty));
     }
 
+    /// <summary>
+    /// The FreeSpinWin and MathUpWin quests are empty as string.Empty, the battle quest as null,
+    /// as the lobby compares them.
+    /// </summary>
     public void QuestInfoAll_CallBack(string xml)
     {
+        XmlNode node = Node(xml, "quest");
+        QuestInfo_Target_1 = int.Parse(Attr(node, "Target_1", "0"));
+        QuestInfo_Target_2 = int.Parse(Attr(node, "Target_2", "0"));
+        QuestInfo_LeftTime_VIP = int.Parse(Attr(node, "LeftTime_VIP", "0"));
+        QuestInfo_LeftTime_CashBack = int.Parse(Attr(node, "LeftTime_CashBack", "0"));
+        QuestInfo_Resource_FreeSpinWin = Attr(node, "Resource_FreeSpinWin", string.Empty);
+        QuestInfo_Status_FreeSpinWin = Attr(node, "Status_FreeSpinWin", string.Empty);
+        QuestInfo_Bonus_FreeSpinWin = int.Parse(Attr(node, "Bonus_FreeSpinWin", "0"));
+        QuestInfo_Resource_MathUpWin = Attr(node, "Resource_MathUpWin", string.Empty);
+        QuestInfo_Status_MathUpWin = Attr(node, "Status_MathUpWin", string.Empty);
+        QuestInfo_Bonus_MathUpWin = int.Parse(Attr(node, "Bonus_MathUpWin", "0"));
+        QuestInfo_Resource_Battle = Attr(node, "Resource_Battle", null);
+        QuestInfo_Status_Battle = Attr(node, "Status_Battle", null);
+        QuestInfo_Bonus_Battle = int.Parse(Attr(node, "Bonus_Battle", "0"));
+        QuestInfo_Target_MegaWin = long.Parse(Attr(node, "Target_MegaWin", "0"));
     }
 
+    /// <summary>
+    /// A fund maximum of -1 means there is no fund.
+    /// </summary>
     public void UserCollect_CallBack(string xml)
     {
+        XmlNode node = Node(xml, "collect");
+        V_IfCanCollectCard = Attr(node, "card", "0") == "1";
+        V_BuyFundCollect = List(Attr(node, "fund", string.Empty)).ConvertAll(int.Parse);
+        V_BuyFundCollectMax = int.Parse(Attr(node, "fundMax", "-1"));
     }
 
     public void Video777_CallBack(string xml)
     {
+        XmlNode node = Node(xml, "video");
+        V_IFAd = Attr(node, "ad", "0") == "1";
+        HasFirstNoOffersYesAD = Attr(node, "firstNoOffersAd", "0") == "1";
+    }
+
+    private static XmlNode Node(string xml, string name)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        return doc.SelectSingleNode("root/" + name);
+    }
+
+    private static string Attr(XmlNode node, string name, string empty)
+    {
+        return node == null || node.Attributes[name] == null ? empty : node.Attributes[name].Value;
+    }
+
+    private static string Text(string xml, string name)
+    {
+        XmlNode node = Node(xml, name);
+        return node == null ? string.Empty : node.InnerText;
+    }
+
+    private static List<string> List(string text)
+    {
+        return text == string.Empty ? new List<string>() : new List<string>(text.Split(','));
     }
 
     public long F_ChangeBet(bool isAdd)
@@ -83,11 +168,12 @@ public class LvDB : DataBase
 
     public void F_ChangePlayerPoint(long point)
     {
+        V_GetNowPoint += point;
     }
 
     public bool F_CtrlsInfo(int index)
     {
-        return false;
+        return index < m_Ctrls.Count && m_Ctrls[index] == "1";
     }
 
     public long F_FindCanUseBet(int lineNum)

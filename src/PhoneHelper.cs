@@ -1,4 +1,8 @@
+using System;
 using System.Collections;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml;
 using UnityEngine;
 
@@ -25,9 +29,9 @@ public class PhoneHelper
     public int HasEnterGame;
     public bool HasMissionInfo;
     public bool IfFacebookBonus;
-    public string IsADBackLobby;
-    public string IsADLoadingLobby;
-    public string IsADLobby;
+    public string IsADBackLobby = "false";
+    public string IsADLoadingLobby = "false";
+    public string IsADLobby = "false";
     public string m_Desc = string.Empty;
     public bool m_IsCheckFrist = true;
     public bool m_IsCheckFrist2 = true;
@@ -35,9 +39,12 @@ public class PhoneHelper
     public int m_Theme;
     public bool reLoadOK;
 
+    /// <summary>
+    /// The MD5 of the text's UTF-8 bytes, in upper-case hex.
+    /// </summary>
     public string CalculateMD5Hash(string input)
     {
-        return null;
+        return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input)));
     }
 
     public void CallFacebookLogin(string userId, string fbId, string token)
@@ -73,13 +80,18 @@ public class PhoneHelper
         Debug.Log("[phone] F_GcmCleam");
     }
 
+    /// <summary>
+    /// The free bytes of the disk that holds the persistent data.
+    /// </summary>
     public long F_GetCanUseSpace()
     {
-        return 0;
+        Directory.CreateDirectory(Application.persistentDataPath);
+        return new DriveInfo(Application.persistentDataPath).AvailableFreeSpace;
     }
 
     public void F_MoneyNotEnoughVideoFisrtRequest(bool flag)
     {
+        Debug.Log("[phone] F_MoneyNotEnoughVideoFisrtRequest " + flag);
     }
 
     public void GetEventTrack(string action, string category, string label, long value)

@@ -1,3 +1,5 @@
+using System.Xml;
+
 /// <summary>
 /// The race (ranking) and its reward.
 /// </summary>
@@ -5,17 +7,27 @@ public class RaceDB : DataBase
 {
     public string M_RandomActivityType;
     public object V_GetRaceEndInfo;
+    private long m_RankBonus;
 
     public bool V_HasRankBonus()
     {
-        return false;
+        return m_RankBonus > 0;
     }
 
     public void F_GetRaceReward()
     {
     }
 
+    /// <summary>
+    /// The race's rank bonus and end information (none when empty), then tells the lobby.
+    /// </summary>
     public void RaceReward_CallBack(string xml)
     {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        XmlNode node = doc.SelectSingleNode("root/race");
+        m_RankBonus = node == null ? 0 : long.Parse(node.Attributes["bonus"].Value);
+        V_GetRaceEndInfo = node == null || node.Attributes["end"].Value == string.Empty ? null : node.Attributes["end"].Value;
+        m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ScenceViewRace, null);
     }
 }

@@ -124,25 +124,83 @@ public class ResHelper
         return pack == null ? null : pack.LoadAsset(resName) as Texture2D;
     }
 
+    /// <summary>
+    /// Deletes the files of a persistent data folder last written more than days ago.
+    /// </summary>
     public void F_DeleteOldFile(string folder, int days)
     {
+        string dir = Path.Combine(Application.persistentDataPath, folder);
+        if (!Directory.Exists(dir))
+        {
+            return;
+        }
+        foreach (string file in Directory.GetFiles(dir))
+        {
+            if ((DateTime.Now - File.GetLastWriteTime(file)).TotalDays > days)
+            {
+                File.Delete(file);
+            }
+        }
     }
 
+    /// <summary>
+    /// Downloads a file into persistent data savePath (by default the URL's file name). The URL
+    /// stays in ListQueue until its download ends; each file saved counts in IconDownLoadNum.
+    /// </summary>
     public void F_DownLoadFile(string url, string savePath, Action<string> callback)
     {
+        if (savePath == string.Empty)
+        {
+            savePath = Path.GetFileName(url);
+        }
+        ListQueue.Add(url);
+        Task<byte[]> task = m_Client.GetByteArrayAsync(F_GetFullUrl(url));
+        m_ControlMgr.StartCoroutine(WaitFile(task, url, savePath, callback));
+    }
+
+    private IEnumerator WaitFile(Task<byte[]> task, string url, string savePath, Action<string> callback)
+    {
+        while (!task.IsCompleted)
+        {
+            yield return null;
+        }
+        ListQueue.Remove(url);
+        if (task.IsFaulted || task.IsCanceled)
+        {
+            Debug.LogError("file " + url + " failed to download");
+            yield break;
+        }
+        string path = Path.Combine(Application.persistentDataPath, savePath);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllBytes(path, task.Result);
+        IconDownLoadNum++;
+        if (callback != null)
+        {
+            callback(savePath);
+        }
     }
 
     public bool F_IsExitsFileInRes(string path)
     {
-        return false;
+        return File.Exists(Path.Combine(Application.persistentDataPath, path));
     }
 
     public Texture2D F_LoadImgFromResFile(string path)
     {
-        return null;
+        string file = Path.Combine(Application.persistentDataPath, path);
+        if (!File.Exists(file))
+        {
+            return null;
+        }
+        Texture2D texture = new Texture2D(2, 2);
+        texture.LoadImage(File.ReadAllBytes(file));
+        return texture;
     }
 
     public void F_SaveImgFromTexture(string path, Texture2D texture)
     {
+        string file = Path.Combine(Application.persistentDataPath, path);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllBytes(file, texture.EncodeToPNG());
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +13,11 @@ public class SettingDB : DataBase
         public string GotoImgAdd;
         public float Rate;
         public float RateFirst;
+        /// <summary>
+        /// The activity's effect and its value (F_GetActiveEff).
+        /// </summary>
+        public int Type;
+        public float Eff;
     }
 
     public class NewsInfo
@@ -38,6 +45,9 @@ public class SettingDB : DataBase
     public string V_NewsTime;
     public string V_NoAlertCoins;
     public int V_ShowActiveIndex;
+    private List<ActivityInfo> m_ActivityList = new List<ActivityInfo>();
+    private string m_PreferentialInfo;
+    private string m_DailyTasks;
 
     public int V_Effect
     {
@@ -143,26 +153,72 @@ public class SettingDB : DataBase
 
     public void ActivityPurchases_CallBack(string xml)
     {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        m_ActivityList.Clear();
+        foreach (XmlNode item in doc.SelectNodes("root/activity/item"))
+        {
+            ActivityInfo info = new ActivityInfo();
+            info.ActiveImgAdd = item.Attributes["ActiveImgAdd"].Value;
+            info.GotoImgAdd = item.Attributes["GotoImgAdd"].Value;
+            info.RateFirst = float.Parse(item.Attributes["RateFirst"].Value);
+            info.Rate = float.Parse(item.Attributes["Rate"].Value);
+            info.Type = int.Parse(item.Attributes["type"].Value);
+            info.Eff = float.Parse(item.Attributes["eff"].Value);
+            m_ActivityList.Add(info);
+        }
+        V_ActivityInfoNum = m_ActivityList.Count;
+        m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ActiveOk, null);
     }
 
     public void DailyTasks_CallBack(string xml)
     {
+        XmlNode node = Node(xml, "dailytasks");
+        m_DailyTasks = node == null ? string.Empty : node.InnerText;
     }
 
     public void FirstBuy_CallBack(string xml)
     {
+        XmlNode node = Node(xml, "firstbuy");
+        FiristBuy_pid = Attr(node, "pid", string.Empty);
+        FirstBuy_remainder = long.Parse(Attr(node, "remainder", "0"));
     }
 
     public void Interstitials_CallBack(string xml)
     {
+        XmlNode node = Node(xml, "interstitial");
+        IsAd = Attr(node, "isAd", "0");
+        m_ControlMgr.m_PhoneHelper.IsADLobby = Attr(node, "lobby", "false");
+        m_ControlMgr.m_PhoneHelper.IsADLoadingLobby = Attr(node, "loadingLobby", "false");
+        m_ControlMgr.m_PhoneHelper.IsADBackLobby = Attr(node, "backLobby", "false");
     }
 
     public void PreferentialInfo_CallBack2(string xml)
     {
+        XmlNode node = Node(xml, "preferential");
+        m_PreferentialInfo = node == null ? string.Empty : node.InnerText;
     }
 
+    private static XmlNode Node(string xml, string name)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        return doc.SelectSingleNode("root/" + name);
+    }
+
+    private static string Attr(XmlNode node, string name, string empty)
+    {
+        return node == null || node.Attributes[name] == null ? empty : node.Attributes[name].Value;
+    }
+
+    /// <summary>
+    /// The purchase left pending by an earlier session is kept in PlayerPrefs "LastPurchase" as
+    /// "type|value1|value2|value3|value4".
+    /// </summary>
     public void DeleteLastPurchase()
     {
+        PlayerPrefs.DeleteKey("LastPurchase");
+        PlayerPrefs.Save();
     }
 
     public void F_FBUserLogin(bool isFacebook, string userId)
@@ -177,12 +233,16 @@ public class SettingDB : DataBase
 
     public ActivityInfo F_GetActiveByIndex(int index)
     {
-        return null;
+        return m_ActivityList[index];
     }
 
+    /// <summary>
+    /// The value of the first activity with that effect, or -1 when none has it.
+    /// </summary>
     public float F_GetActiveEff(int type)
     {
-        return -1f;
+        ActivityInfo info = m_ActivityList.Find(a => a.Type == type);
+        return info == null ? -1f : info.Eff;
     }
 
     public float F_GetMissionUseBet()
@@ -197,12 +257,19 @@ public class SettingDB : DataBase
 
     public LastPurchaseInfo GetLastPurchase()
     {
-        return null;
+        string[] values = PlayerPrefs.GetString("LastPurchase").Split('|');
+        LastPurchaseInfo info = new LastPurchaseInfo();
+        info.PurchaseType = int.Parse(values[0]);
+        info.PurchaseValue1 = values[1];
+        info.PurchaseValue2 = values[2];
+        info.PurchaseValue3 = values[3];
+        info.PurchaseValue4 = values[4];
+        return info;
     }
 
     public bool IfLastPurchase()
     {
-        return false;
+        return PlayerPrefs.HasKey("LastPurchase");
     }
 
     public void SaveNewNoviceTipsInfo()
@@ -210,8 +277,13 @@ public class SettingDB : DataBase
         PlayerPrefs.Save();
     }
 
+    /// <summary>
+    /// Records the lobby's novice tips as given, which lets the lobby's pop-up chain run.
+    /// </summary>
     public void SaveNoviceTipsInfo()
     {
+        V_NoviceTips = 1;
+        V_IfNoviceTipsThird = 1;
         PlayerPrefs.Save();
     }
 }

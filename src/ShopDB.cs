@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Xml;
+
 /// <summary>
 /// The shop and the purchase checks.
 /// </summary>
@@ -5,15 +8,49 @@ public class ShopDB : DataBase
 {
     public string V_BuyEffect;
 
-    public void F_CheckBuyIsSuccess2(string a, string b, string c, string d)
+    public override void F_GetGameDataFromServer()
     {
+        F_GetShopInfo();
     }
 
-    public void F_CheckBuyIsSuccessPig2(string a, string b, string c)
+    public void F_CheckBuyIsSuccess2(string type, string pid, string receipt, string signature)
     {
+        Verify(type, pid, receipt, signature);
+    }
+
+    public void F_CheckBuyIsSuccessPig2(string signature, string pid, string receipt)
+    {
+        Verify("pig", pid, receipt, signature);
     }
 
     public void F_GetShopInfo()
     {
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("shop", new Hashtable(), Shop_CallBack, false);
+    }
+
+    private void Shop_CallBack(string xml)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        V_BuyEffect = doc.SelectSingleNode("root/shop").Attributes["buyEffect"].Value;
+    }
+
+    private void Verify(string type, string pid, string receipt, string signature)
+    {
+        Hashtable hashtable = new Hashtable();
+        hashtable.Add("type", type);
+        hashtable.Add("pid", pid);
+        hashtable.Add("receipt", receipt);
+        hashtable.Add("signature", signature);
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("verify", hashtable, Verify_CallBack, false);
+    }
+
+    /// <summary>
+    /// The server's answer settles the pending purchase. The stand-in's is always unpaid, so
+    /// nothing is credited.
+    /// </summary>
+    private void Verify_CallBack(string xml)
+    {
+        m_ControlMgr.m_DBMgr.m_SettingDB.DeleteLastPurchase();
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Xml;
+
 /// <summary>
 /// The player's VIP level.
 /// </summary>
@@ -9,4 +12,17 @@ public class VipDB : DataBase
     }
 
     public VipInfo V_VipInfo = new VipInfo();
+
+    public override void F_GetGameDataFromServer()
+    {
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("vip", new Hashtable(), VipInfo_CallBack, false);
+    }
+
+    private void VipInfo_CallBack(string xml)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        V_VipInfo.VipLevel = int.Parse(doc.SelectSingleNode("root/vip").Attributes["level"].Value);
+        m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.VipInfoOk, null);
+    }
 }
