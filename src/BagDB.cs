@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
@@ -26,9 +27,11 @@ public class BagDB : DataBase
 
     private void Bag_CallBack(string xml)
     {
-        XmlNode node = Node(xml, "bag");
-        V_BagBonusList = List(node.Attributes["bonus"].Value);
-        V_StartGameBagList = List(node.Attributes["start"].Value);
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        XmlNode node = doc.SelectSingleNode("root/bag");
+        V_BagBonusList = new List<string>(node.Attributes["bonus"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
+        V_StartGameBagList = new List<string>(node.Attributes["start"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
         V_StartGameBagNum = V_StartGameBagList.Count;
     }
 
@@ -45,19 +48,9 @@ public class BagDB : DataBase
 
     private void Gift_CallBack(string xml)
     {
-        bool ok = Node(xml, "gift").Attributes["ok"].Value == "1";
-        m_ControlMgr.m_EventMgr.SendEvent(ok ? EM_GAMEEVENT.GetBagOK : EM_GAMEEVENT.GetBagNotOK, null);
-    }
-
-    private static XmlNode Node(string xml, string name)
-    {
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(xml);
-        return doc.SelectSingleNode("root/" + name);
-    }
-
-    private static List<string> List(string text)
-    {
-        return text == string.Empty ? new List<string>() : new List<string>(text.Split(','));
+        bool ok = doc.SelectSingleNode("root/gift").Attributes["ok"].Value == "1";
+        m_ControlMgr.m_EventMgr.SendEvent(ok ? EM_GAMEEVENT.GetBagOK : EM_GAMEEVENT.GetBagNotOK, null);
     }
 }

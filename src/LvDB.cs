@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
@@ -158,7 +159,7 @@ public class LvDB : DataBase
 
     private static List<string> List(string text)
     {
-        return text == string.Empty ? new List<string>() : new List<string>(text.Split(','));
+        return new List<string>(text.Split(',', StringSplitOptions.RemoveEmptyEntries));
     }
 
     public long F_ChangeBet(bool isAdd)

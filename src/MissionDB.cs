@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Xml;
 
@@ -100,42 +101,42 @@ public class MissionDB : DataBase
         V_NeedMissionType = node == null ? string.Empty : node.Attributes["needType"].Value;
         foreach (XmlNode m in doc.SelectNodes("root/missions/mission"))
         {
-            XmlAttributeCollection a = m.Attributes;
-            MissionInfo info = F_GetChapterInfoByName(a["name"].Value);
+            Func<string, string> A = name => m.Attributes[name].Value;
+            MissionInfo info = F_GetChapterInfoByName(A("name"));
             if (info == null)
             {
                 info = new MissionInfo();
                 m_MissionList.Add(info);
             }
-            info.Id = a["Id"].Value;
-            info.name = a["name"].Value;
-            info.OpenLevel = int.Parse(a["level"].Value);
-            info.FileSize = long.Parse(a["FileSize"].Value);
-            info.DownUrl = a["DownUrl"].Value;
-            info.OnceRewardNum = long.Parse(a["OnceRewardNum"].Value);
-            info.OpenRule = int.Parse(a["OpenRule"].Value);
-            info.icon = a["icon"].Value;
-            info.FreeTime = int.Parse(a["FreeTime"].Value);
-            info.FreeAll = int.Parse(a["FreeAll"].Value);
-            info.FreeBonusAll = long.Parse(a["FreeBonusAll"].Value);
-            info.MiniGame = int.Parse(a["MiniGame"].Value);
-            info.isNew = int.Parse(a["isNew"].Value);
-            info.IfRespin = a["IfRespin"].Value == "1";
-            info.m_IfNewRespin = a["m_IfNewRespin"].Value == "1";
-            info.SaveRespinBet = List(a["SaveRespinBet"].Value);
-            info.IfFreeSel = a["IfFreeSel"].Value == "1";
-            info.HasMedusaRespin = a["HasMedusaRespin"].Value == "1";
-            info.LastUseBet = long.Parse(a["LastUseBet"].Value);
-            info.LastUseBet2 = long.Parse(a["LastUseBet2"].Value);
-            info.NewBet = a["NewBet"].Value;
-            info.m_SellectFreeSpinNumOne = List(a["m_SellectFreeSpinNumOne"].Value).ConvertAll(int.Parse);
-            info.IconOut = Dict(a["IconOut"].Value);
-            info.IconOutFreeSpin = List(a["IconOutFreeSpin"].Value).ConvertAll(int.Parse);
-            info.IconOutSpin = List(a["IconOutSpin"].Value).ConvertAll(int.Parse);
-            info.SlotsType = List(a["SlotsType"].Value);
-            info.runRowName = List(a["runRowName"].Value);
-            info.RespinAnim = Dict(a["RespinAnim"].Value);
-            info.AdminTest = a["AdminTest"].Value == string.Empty ? null : a["AdminTest"].Value.Split('|');
+            info.Id = A("Id");
+            info.name = A("name");
+            info.OpenLevel = int.Parse(A("level"));
+            info.FileSize = long.Parse(A("FileSize"));
+            info.DownUrl = A("DownUrl");
+            info.OnceRewardNum = long.Parse(A("OnceRewardNum"));
+            info.OpenRule = int.Parse(A("OpenRule"));
+            info.icon = A("icon");
+            info.FreeTime = int.Parse(A("FreeTime"));
+            info.FreeAll = int.Parse(A("FreeAll"));
+            info.FreeBonusAll = long.Parse(A("FreeBonusAll"));
+            info.MiniGame = int.Parse(A("MiniGame"));
+            info.isNew = int.Parse(A("isNew"));
+            info.IfRespin = A("IfRespin") == "1";
+            info.m_IfNewRespin = A("m_IfNewRespin") == "1";
+            info.SaveRespinBet = List(A("SaveRespinBet"));
+            info.IfFreeSel = A("IfFreeSel") == "1";
+            info.HasMedusaRespin = A("HasMedusaRespin") == "1";
+            info.LastUseBet = long.Parse(A("LastUseBet"));
+            info.LastUseBet2 = long.Parse(A("LastUseBet2"));
+            info.NewBet = A("NewBet");
+            info.m_SellectFreeSpinNumOne = List(A("m_SellectFreeSpinNumOne")).ConvertAll(int.Parse);
+            info.IconOut = Dict(A("IconOut"));
+            info.IconOutFreeSpin = List(A("IconOutFreeSpin")).ConvertAll(int.Parse);
+            info.IconOutSpin = List(A("IconOutSpin")).ConvertAll(int.Parse);
+            info.SlotsType = List(A("SlotsType"));
+            info.runRowName = List(A("runRowName"));
+            info.RespinAnim = Dict(A("RespinAnim"));
+            info.AdminTest = A("AdminTest") == string.Empty ? null : A("AdminTest").Split('|');
         }
         m_ControlMgr.m_PhoneHelper.HasCheckMission = true;
         m_ControlMgr.m_PhoneHelper.HasMissionInfo = true;
@@ -150,7 +151,7 @@ public class MissionDB : DataBase
 
     private static List<string> List(string text)
     {
-        return text == string.Empty ? new List<string>() : new List<string>(text.Split(','));
+        return new List<string>(text.Split(',', StringSplitOptions.RemoveEmptyEntries));
     }
 
     /// <summary>

@@ -34,6 +34,9 @@ public class SettingDB : DataBase
         public string PurchaseValue4;
     }
 
+    private List<ActivityInfo> m_ActivityList = new List<ActivityInfo>();
+    private string m_PreferentialInfo;
+    private string m_DailyTasks;
     public string FiristBuy_pid;
     public long FirstBuy_remainder;
     public string IsAd;
@@ -45,9 +48,6 @@ public class SettingDB : DataBase
     public string V_NewsTime;
     public string V_NoAlertCoins;
     public int V_ShowActiveIndex;
-    private List<ActivityInfo> m_ActivityList = new List<ActivityInfo>();
-    private string m_PreferentialInfo;
-    private string m_DailyTasks;
 
     public int V_Effect
     {

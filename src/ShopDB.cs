@@ -15,12 +15,17 @@ public class ShopDB : DataBase
 
     public void F_CheckBuyIsSuccess2(string type, string pid, string receipt, string signature)
     {
-        Verify(type, pid, receipt, signature);
+        Hashtable hashtable = new Hashtable();
+        hashtable.Add("type", type);
+        hashtable.Add("pid", pid);
+        hashtable.Add("receipt", receipt);
+        hashtable.Add("signature", signature);
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("verify", hashtable, Verify_CallBack, false);
     }
 
     public void F_CheckBuyIsSuccessPig2(string signature, string pid, string receipt)
     {
-        Verify("pig", pid, receipt, signature);
+        F_CheckBuyIsSuccess2("pig", pid, receipt, signature);
     }
 
     public void F_GetShopInfo()
@@ -33,16 +38,6 @@ public class ShopDB : DataBase
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(xml);
         V_BuyEffect = doc.SelectSingleNode("root/shop").Attributes["buyEffect"].Value;
-    }
-
-    private void Verify(string type, string pid, string receipt, string signature)
-    {
-        Hashtable hashtable = new Hashtable();
-        hashtable.Add("type", type);
-        hashtable.Add("pid", pid);
-        hashtable.Add("receipt", receipt);
-        hashtable.Add("signature", signature);
-        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("verify", hashtable, Verify_CallBack, false);
     }
 
     /// <summary>

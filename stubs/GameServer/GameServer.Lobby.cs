@@ -1,8 +1,7 @@
 // Stand-in for the game server's lobby actions (part of GameServerStub.GameServer):
-// getSlotDynamicInfo, vip, gift, shop and verify. Their data is lobby.xml in the lobby data
-// folder: the setting SLOTS_LOBBY_DATA (environment variable, read on each request), else the
-// server's data folder. Its <sync> holds one element per lobby callback; vip, bag, friend and
-// shop hold the player's other data.
+// getSlotDynamicInfo, vip, gift, shop and verify. Their data is lobby.xml in the folder named by
+// the setting SLOTS_LOBBY_DATA (environment variable, read on each request), else in the data
+// folder. getSlotDynamicInfo answers the elements of its <sync>, one per lobby callback.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,22 +24,20 @@ namespace GameServerStub
             return new XElement("root", content).ToString(SaveOptions.DisableFormatting);
         }
 
-        /// <summary>getSlotDynamicInfo (box) -> &lt;root&gt; with the elements of &lt;sync&gt;.</summary>
         [ServerAction("getSlotDynamicInfo")]
         private string SlotDynamicInfo(Dictionary<string, string> fields)
         {
             return Root(LobbyData().Element("sync").Elements());
         }
 
-        /// <summary>vip -> &lt;root&gt;&lt;vip level=".."/&gt;&lt;/root&gt;.</summary>
         [ServerAction("vip")]
         private string Vip(Dictionary<string, string> fields)
         {
             return Root(LobbyData().Element("vip"));
         }
 
-        /// <summary>gift (id) without id -> the bag and the friend invitations; with id ->
-        /// &lt;gift id=".." ok="1|0"/&gt;, ok when id is one of the bag's start gifts.</summary>
+        /// <summary>gift without id -> the bag and the friend invitations; with id -> ok="1" when
+        /// it is one of the bag's start gifts.</summary>
         [ServerAction("gift")]
         private string Gift(Dictionary<string, string> fields)
         {
@@ -54,15 +51,14 @@ namespace GameServerStub
             return Root(new XElement("gift", new XAttribute("id", id), new XAttribute("ok", ok ? "1" : "0")));
         }
 
-        /// <summary>shop -> &lt;root&gt;&lt;shop buyEffect=".."/&gt;&lt;/root&gt;.</summary>
         [ServerAction("shop")]
         private string Shop(Dictionary<string, string> fields)
         {
             return Root(LobbyData().Element("shop"));
         }
 
-        /// <summary>verify (pid, receipt, signature, type) -> &lt;verify pid=".." paid="0"/&gt;:
-        /// the stand-in takes no payments, so every purchase checks out unpaid.</summary>
+        /// <summary>verify (pid, receipt, signature, type): the stand-in takes no payments, so
+        /// every purchase is unpaid.</summary>
         [ServerAction("verify")]
         private string Verify(Dictionary<string, string> fields)
         {
