@@ -12,9 +12,6 @@ public class BagDB : DataBase
     public List<string> V_StartGameBagList = new List<string>();
     public int V_StartGameBagNum;
 
-    /// <summary>
-    /// The next start-game gift.
-    /// </summary>
     public string V_StartGameBagID
     {
         get { return V_StartGameBagList.Count > 0 ? V_StartGameBagList[0] : string.Empty; }
@@ -35,9 +32,6 @@ public class BagDB : DataBase
         V_StartGameBagNum = V_StartGameBagList.Count;
     }
 
-    /// <summary>
-    /// Claims a gift; the server's answer sends GetBagOK or GetBagNotOK.
-    /// </summary>
     public void F_GetGiftById(string id, int flag)
     {
         Hashtable hashtable = new Hashtable();

@@ -52,8 +52,7 @@ public class LvDB : DataBase
     private string m_RactType;
 
     /// <summary>
-    /// The player's information is also asked for at start, so that the lobby's Start already
-    /// knows it (the welcome for a new player).
+    /// Asked for at start too, so that the lobby's Start knows a new player (the welcome).
     /// </summary>
     public override void F_GetGameDataFromServer()
     {
@@ -98,10 +97,6 @@ public class LvDB : DataBase
         m_Ctrls = List(Attr(node, "ctrls", string.Empty));
     }
 
-    /// <summary>
-    /// The FreeSpinWin and MathUpWin quests are empty as string.Empty, the battle quest as null,
-    /// as the lobby compares them.
-    /// </summary>
     public void QuestInfoAll_CallBack(string xml)
     {
         XmlNode node = Node(xml, "quest");
@@ -121,9 +116,6 @@ public class LvDB : DataBase
         QuestInfo_Target_MegaWin = long.Parse(Attr(node, "Target_MegaWin", "0"));
     }
 
-    /// <summary>
-    /// A fund maximum of -1 means there is no fund.
-    /// </summary>
     public void UserCollect_CallBack(string xml)
     {
         XmlNode node = Node(xml, "collect");

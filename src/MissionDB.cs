@@ -37,9 +37,6 @@ public class MissionDB : DataBase
         public List<string> SlotsType = new List<string>();
         public List<string> runRowName = new List<string>();
         public Dictionary<int, List<int>> RespinAnim = new Dictionary<int, List<int>>();
-        /// <summary>
-        /// The player level that opens the mission.
-        /// </summary>
         public int OpenLevel;
     }
 
@@ -84,9 +81,8 @@ public class MissionDB : DataBase
     }
 
     /// <summary>
-    /// Reads the mission list. A refresh (flag) updates the MissionInfo of each mission already
-    /// known instead of starting the list again. Any reply tells the lobby that the missions are
-    /// checked (PhoneHelper.HasCheckMission), so later syncs use the refresh form.
+    /// A refresh (flag) updates the missions already known in place. Any reply marks the missions
+    /// as checked, so later syncs use the refresh form.
     /// </summary>
     public void SlotsInfo_CallBack(string xml, bool flag)
     {
@@ -154,9 +150,6 @@ public class MissionDB : DataBase
         return new List<string>(text.Split(',', StringSplitOptions.RemoveEmptyEntries));
     }
 
-    /// <summary>
-    /// "reel:icon,icon|reel:icon" -> reel -> icons.
-    /// </summary>
     private static Dictionary<int, List<int>> Dict(string text)
     {
         Dictionary<int, List<int>> dict = new Dictionary<int, List<int>>();

@@ -39,9 +39,6 @@ public class PhoneHelper
     public int m_Theme;
     public bool reLoadOK;
 
-    /// <summary>
-    /// The MD5 of the text's UTF-8 bytes, in upper-case hex.
-    /// </summary>
     public string CalculateMD5Hash(string input)
     {
         return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input)));
@@ -80,9 +77,6 @@ public class PhoneHelper
         Debug.Log("[phone] F_GcmCleam");
     }
 
-    /// <summary>
-    /// The free bytes of the disk that holds the persistent data.
-    /// </summary>
     public long F_GetCanUseSpace()
     {
         Directory.CreateDirectory(Application.persistentDataPath);

@@ -18,9 +18,6 @@ public class RaceDB : DataBase
     {
     }
 
-    /// <summary>
-    /// The race's rank bonus and end information (none when empty), then tells the lobby.
-    /// </summary>
     public void RaceReward_CallBack(string xml)
     {
         XmlDocument doc = new XmlDocument();

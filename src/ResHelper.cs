@@ -124,9 +124,6 @@ public class ResHelper
         return pack == null ? null : pack.LoadAsset(resName) as Texture2D;
     }
 
-    /// <summary>
-    /// Deletes the files of a persistent data folder last written more than days ago.
-    /// </summary>
     public void F_DeleteOldFile(string folder, int days)
     {
         string dir = Path.Combine(Application.persistentDataPath, folder);
@@ -144,8 +141,8 @@ public class ResHelper
     }
 
     /// <summary>
-    /// Downloads a file into persistent data savePath (by default the URL's file name). The URL
-    /// stays in ListQueue until its download ends; each file saved counts in IconDownLoadNum.
+    /// savePath defaults to the URL's file name. The URL stays in ListQueue until its download
+    /// ends; each file saved counts in IconDownLoadNum.
     /// </summary>
     public void F_DownLoadFile(string url, string savePath, Action<string> callback)
     {

@@ -13,9 +13,6 @@ public class SettingDB : DataBase
         public string GotoImgAdd;
         public float Rate;
         public float RateFirst;
-        /// <summary>
-        /// The activity's effect and its value (F_GetActiveEff).
-        /// </summary>
         public int Type;
         public float Eff;
     }
@@ -212,8 +209,7 @@ public class SettingDB : DataBase
     }
 
     /// <summary>
-    /// The purchase left pending by an earlier session is kept in PlayerPrefs "LastPurchase" as
-    /// "type|value1|value2|value3|value4".
+    /// A pending purchase is kept in PlayerPrefs "LastPurchase" as "type|value1|...|value4".
     /// </summary>
     public void DeleteLastPurchase()
     {
@@ -236,9 +232,6 @@ public class SettingDB : DataBase
         return m_ActivityList[index];
     }
 
-    /// <summary>
-    /// The value of the first activity with that effect, or -1 when none has it.
-    /// </summary>
     public float F_GetActiveEff(int type)
     {
         ActivityInfo info = m_ActivityList.Find(a => a.Type == type);

@@ -41,8 +41,7 @@ public class ShopDB : DataBase
     }
 
     /// <summary>
-    /// The server's answer settles the pending purchase. The stand-in's is always unpaid, so
-    /// nothing is credited.
+    /// The answer settles the pending purchase; an unpaid one credits nothing.
     /// </summary>
     private void Verify_CallBack(string xml)
     {

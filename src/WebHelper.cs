@@ -57,10 +57,14 @@ public class WebHelper
 
     private IEnumerator WaitResult(string action, Task<string> task, NetManager.RequestCallbackStringTable callback)
     {
-        while (!task.IsCompleted)
+        // A reply is never handed over in the frame that asked for it, even when the request has
+        // already completed: the lobby's Start posts its sync before it registers for the events
+        // that the sync's callbacks send.
+        do
         {
             yield return null;
         }
+        while (!task.IsCompleted);
         if (task.IsFaulted || task.IsCanceled)
         {
             Debug.LogError("request " + action + " failed: " + (task.Exception != null ? task.Exception.GetBaseException().Message : "canceled"));
