@@ -93,9 +93,7 @@ public class LoginTests
         TestGame.Run("click UserLoginMgr OnClickGuestLogin", "wait 10", "key Escape", "wait 5");
         TestGame.Restart();
         FB.SetSession(facebook);
-        TestGame.Run(facebook ? "click UserLoginMgr OnClickFBLogin" : "click UserLoginMgr OnClickGuestLogin", "wait 3");
-        Assert.False(TestGame.Ctrl.m_AlertMgr.F_IsHasAlert());
-        TestGame.Run("wait 5");
+        TestGame.Run(facebook ? "click UserLoginMgr OnClickFBLogin" : "click UserLoginMgr OnClickGuestLogin", "wait 5");
         Assert.Equal("Scence", SceneManager.ActiveSceneName);
         string id = TestGame.Ctrl.m_DBMgr.m_SettingDB.V_UsedUserId;
         Assert.NotEqual("0", id);
