@@ -22,11 +22,12 @@ public class GameConsole_pre : ViewBase, EventHandler
 
     public void OnClickedSpinRelease()
     {
-        if (!m_IsPress || m_IsSpin)
+        bool isTap = m_IsPress;
+        m_IsPress = false;
+        if (!isTap || m_IsSpin)
         {
             return;
         }
-        m_IsPress = false;
         m_IsSpin = true;
         SlotsMachineDB slotsDB = m_ControlMgr.m_DBMgr.m_slotsDB;
         LvDB lvDB = m_ControlMgr.m_DBMgr.m_LvDB;
