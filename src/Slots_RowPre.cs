@@ -43,6 +43,7 @@ public class Slots_RowPre : ViewBase
     {
         m_IsFast = flag;
         m_IsRun = true;
+        m_EndChangeIcon = 0;
     }
 
     //停下: scatter提示, 立即停, 延后停, 依次停下一列
