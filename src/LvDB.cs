@@ -76,9 +76,21 @@ public class LvDB : DataBase
     {
     }
 
+    /// <summary>
+    /// Steps from the bet in use to the next or previous bet the level allows, wrapping around.
+    /// </summary>
     public long F_ChangeBet(bool isAdd)
     {
-        return 0;
+        int max = CanUseMaxIndex();
+        int i = max;
+        while (i > 0 && m_BetList[i] > m_PlayUseBet)
+            i--;
+        if (isAdd)
+            i = i >= max ? 0 : i + 1;
+        else
+            i = i <= 0 ? max : i - 1;
+        F_SetPlayUseBet(m_BetList[i]);
+        return m_BetList[i];
     }
 
     public void F_ChangePlayerPoint(long point)
@@ -90,22 +102,48 @@ public class LvDB : DataBase
         return false;
     }
 
+    /// <summary>
+    /// The highest bet the level allows that the coins cover at lineNum lines, else the lowest.
+    /// </summary>
     public long F_FindCanUseBet(int lineNum)
     {
-        return 0;
+        int i = CanUseMaxIndex();
+        while (i > 0 && m_BetList[i] * lineNum > V_GetNowPoint)
+            i--;
+        F_SetPlayUseBet(m_BetList[i]);
+        return m_BetList[i];
     }
 
     public long F_GetCanUseMaxBet()
     {
-        return 0;
+        return m_BetList[CanUseMaxIndex()];
     }
 
     public long F_SetMaxBet()
     {
-        return 0;
+        F_SetPlayUseBet(F_GetCanUseMaxBet());
+        return m_PlayUseBet;
     }
 
+    /// <summary>
+    /// The bet in use, kept for the machine being played (SettingDB.F_GetMissionUseBet).
+    /// </summary>
     public void F_SetPlayUseBet(long bet)
     {
+        m_PlayUseBet = bet;
+        UnityEngine.PlayerPrefs.SetFloat("MissionUseBet" + m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name, bet);
+    }
+
+    //bets per line, and the level each one opens at
+    private static readonly long[] m_BetList = { 1, 2, 5, 10, 20, 50, 100, 200, 500, 1000 };
+    private static readonly int[] m_BetLevels = { 0, 0, 0, 2, 4, 6, 10, 15, 20, 30 };
+    private long m_PlayUseBet;
+
+    private int CanUseMaxIndex()
+    {
+        int i = m_BetLevels.Length - 1;
+        while (i > 0 && m_BetLevels[i] > V_Level)
+            i--;
+        return i;
     }
 }

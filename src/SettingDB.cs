@@ -185,9 +185,12 @@ public class SettingDB : DataBase
         return -1f;
     }
 
+    /// <summary>
+    /// The bet LvDB.F_SetPlayUseBet last kept for the machine being played, 0 if none.
+    /// </summary>
     public float F_GetMissionUseBet()
     {
-        return 0f;
+        return PlayerPrefs.GetFloat("MissionUseBet" + m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name, 0f);
     }
 
     public NewsInfo F_GetNewByIndex(int index)

@@ -656,14 +656,14 @@ public partial class SlotsMachineDB : DataBase {
 	public void DailyBar_CallBack(string xml)
 	{
 		if (xml != string.Empty) {
-			// Fields are type_scr_all_go_bonusC[_bonusAll]. Index 2 is the total and index 3 is
-			// the progress, so "1_a_10_4_50" gives all 10, go 4, bonusC 50 and bonusAll 0. At
-			// least five fields are required.
+			// Fields are type_scr_go_all_bonusC[_bonusAll], in the time bar's order, so
+			// "1_a_4_10_50" gives go 4, all 10, bonusC 50 and bonusAll 0. At least five fields
+			// are required.
 			string[] xmlArr = xml.Split (new char[]{ '_' });
 			m_DailyBarType = int.Parse (xmlArr [0]);
 			m_DailyBarScr = xmlArr [1];
-			m_DailyBarGo = int.Parse (xmlArr [3]);
-			m_DailyBarAll = int.Parse (xmlArr [2]);
+			m_DailyBarGo = int.Parse (xmlArr [2]);
+			m_DailyBarAll = int.Parse (xmlArr [3]);
 			m_DailyBarBonusC = int.Parse(xmlArr [4]);
 			if (xmlArr.Length > 5) {
 				m_DailyBarBonusAll = int.Parse (xmlArr [5]);

@@ -829,31 +829,145 @@ public partial class SlotsMachineDB : DataBase
         get { return m_WildFreeSpin; }
     }
 
+    public PlayTable V_PlayTable { get { return m_PlayerTable; } }
+    public int V_TimeBarTime { get { return m_TimeBarTime; } }
+    public int V_TimeBarType { get { return m_TimeBarType; } }
+    public int V_TimeBarGo { get { return m_TimeBarGo; } }
+    public int V_TimeBarAll { get { return m_TimeBarAll; } }
+    public int V_DailyBarType { get { return m_DailyBarType; } }
+    public string V_DailyBarScr { get { return m_DailyBarScr; } }
+    public int V_DailyBarGo { get { return m_DailyBarGo; } }
+    public int V_DailyBarAll { get { return m_DailyBarAll; } }
+    public long V_DailyBarBonusC { get { return m_DailyBarBonusC; } }
+    public long V_DailyBarBonusAll { get { return m_DailyBarBonusAll; } }
+
+    /// <summary>
+    /// Reads root/SlotsConfig and root/LongIcon of the mission's "SlotsConfig". An attribute that
+    /// is absent, or a pack without the entry, gives the value its default.
+    /// </summary>
     private void ReadSlotsConfig()
     {
+        string str = m_ControlMgr.m_ResHelper.F_GetStringInResPack(m_NowMission.name, "SlotsConfig");
+        XmlNode node = null;
+        m_CanShowLongIcon.Clear();
+        if (str != null)
+        {
+            m_xmlDoc.LoadXml(str);
+            node = m_xmlDoc.SelectSingleNode("root/SlotsConfig");
+            XmlNodeList nodeLs = m_xmlDoc.SelectNodes("root/LongIcon");
+            for (int i = 0; i < nodeLs.Count; i++)
+            {
+                LongIcon longIcon = new LongIcon();
+                longIcon.show = nodeLs[i].Attributes["show"].Value.Split(',');
+                m_CanShowLongIcon.Add(int.Parse(nodeLs[i].Attributes["id"].Value), longIcon);
+            }
+        }
+        m_SlotPanel = (EM_SlotPanelType)Enum.Parse(typeof(EM_SlotPanelType), ConfigValue(node, "SlotPanel", "ThreeToFive"));
+        V_FreeSpinEndBg = ConfigValue(node, "FreeSpinEndBg", string.Empty);
+        V_FreeSpinEndPosNum = ConfigValue(node, "FreeSpinEndPosNum", string.Empty);
+        V_FreeSpinEndPosCoin = ConfigValue(node, "FreeSpinEndPosCoin", string.Empty);
+        V_FreeSpinEndPosButton = ConfigValue(node, "FreeSpinEndPosButton", string.Empty);
+        V_FreeSpinResNameEffOnce = ConfigValue(node, "FreeSpinResNameEffOnce", string.Empty);
+        V_Mulitiply = ConfigValue(node, "Mulitiply", string.Empty);
+        V_Clone = ConfigValue(node, "Clone", string.Empty);
+        V_SpeedUpAnimName = ConfigValue(node, "SpeedUpAnimName", string.Empty);
+        V_SpeedUpSoundName = ConfigValue(node, "SpeedUpSoundName", string.Empty);
+        V_SpeedFiveSoundName = ConfigValue(node, "SpeedFiveSoundName", string.Empty);
+        V_SpeedScattarNum = ConfigValue(node, "SpeedScattarNum", "0");
+        V_NoBonusSpeed = ConfigValue(node, "NoBonusSpeed", string.Empty);
+        V_FreeNotLongIcon = ConfigValue(node, "FreeNotLongIcon", string.Empty);
+        SpeedUpReelShan = ConfigList(node, "SpeedUpReelShan");
+        SpeedUpReelShanRow = ConfigList(node, "SpeedUpReelShanRow");
+        SpeedUpReelJiaSuRow = ConfigList(node, "SpeedUpReelJiaSuRow");
+        m_MiddleBigIcon = ConfigValue(node, "MiddleBigIcon", string.Empty);
+        m_TurntableType = ConfigValue(node, "TurntableType", string.Empty);
+        m_WildFreeSpin = ConfigValue(node, "WildFreeSpin", "false") == "true";
+        m_LockWildSound = ConfigValue(node, "LockWildSound", string.Empty);
+        m_FreeSpinWildSound = ConfigValue(node, "FreeSpinWildSound", string.Empty);
+        m_Respin = ConfigValue(node, "Respin", string.Empty);
+        m_ALLTopCollectName = ConfigList(node, "ALLTopCollectName");
+        m_SlotsIconNumLow = ConfigList(node, "SlotsIconNumLow").ConvertAll<int>(int.Parse);
+        m_SlotsIconNumHigh = ConfigList(node, "SlotsIconNumHigh").ConvertAll<int>(int.Parse);
+    }
+
+    private string ConfigValue(XmlNode node, string name, string defaultValue)
+    {
+        if (node == null || node.Attributes[name] == null)
+            return defaultValue;
+        return node.Attributes[name].Value;
+    }
+
+    private List<string> ConfigList(XmlNode node, string name)
+    {
+        string value = ConfigValue(node, name, string.Empty);
+        return value == string.Empty ? new List<string>() : new List<string>(value.Split(','));
     }
 
     private void ResetSpecRuleVal()
     {
+        m_IsChangeWild = false;
+        m_IsChangeWild2 = false;
+        m_IsBigRankWild = false;
+        m_ChangeWildIcon2 = 0;
+        m_BigRankWildIcon = 0;
+        m_BigIconStartIndex.Clear();
+        m_BigIconInRow.Clear();
+        m_ChangeWildIndex.Clear();
+        m_ChangeWildIndex2.Clear();
+        m_ChangeWildRow.Clear();
+        m_BigRankWildIndex.Clear();
+        m_ChangeIconList.Clear();
     }
 
     private void ResetRewardLine()
     {
+        m_RewardIconList.Clear();
+        m_RewardBoxAnim.Clear();
+        m_RewardIconAnim.Clear();
+        m_RewardIconAnimFather.Clear();
+        m_RewardLongIconAnim.Clear();
+        AllWinPos.Clear();
     }
 
     private void CleanAllLockWild()
     {
+        V_LockWildIndex.Clear();
+        V_LockWildSoundList.Clear();
     }
 
     private void CleanAllLockIcon()
     {
+        V_LockIconIndex.Clear();
+        V_LockIconSoundList.Clear();
     }
 
+    /// <summary>
+    /// Keeps the cell in m_AddIconDList when its icon lies in one of the ranges
+    /// m_SlotsIconNumLow[i]..m_SlotsIconNumHigh[i].
+    /// </summary>
     private void CheckAddIcon(int index)
     {
+        for (int i = 0; i < m_SlotsIconNumLow.Count; i++)
+        {
+            if (m_slotsIcon[index] >= m_SlotsIconNumLow[i] && m_slotsIcon[index] <= m_SlotsIconNumHigh[i])
+            {
+                m_AddIconDList[index] = m_slotsIcon[index];
+            }
+        }
     }
 
+    /// <summary>
+    /// The cells that hold a long icon of m_CanShowLongIcon get the long icon animation.
+    /// </summary>
     private void CheckLongIcon2()
     {
+        m_RewardLongIconAnim.Clear();
+        for (int i = 0; i < m_slotsIcon.Count; i++)
+        {
+            if (m_CanShowLongIcon.ContainsKey(m_slotsIcon[i]))
+            {
+                m_RewardLongIconAnim.Add(i);
+            }
+        }
     }
 }

@@ -1006,15 +1006,15 @@ public partial class SlotsMachineDB : DataBase
             return;
         }
         Debug.Log("F_InitSlots:" + Mission.name);
+        m_NowMission = Mission;
 
         // This has to run before the two flags below are set. It clears m_IsStartFreeSpin and
         // m_IsStartMiniGame, so calling it after them would wipe the free spin and mini game state
         // the mission has just reported.
         RestAllFalgValue();
         // Line count and rule number both come from OpenRule. From here on everything reads
-        // m_NowMission, not the Mission argument, so m_NowMission must already hold the mission
-        // being entered. The line count must be set before costNeedUseInfo, which multiplies it by
-        // the bet.
+        // m_NowMission, which holds the Mission argument stored above. The line count must be set
+        // before costNeedUseInfo, which multiplies it by the bet.
         m_lineNum = m_ruleNum = m_NowMission.OpenRule;
         CountUseBet();
 
@@ -1174,8 +1174,8 @@ public partial class SlotsMachineDB : DataBase
 
     public void SetTurnTableFreeSpin(int FreeSpinNum)
     {
-        // Here the argument is the spin count itself, not an index. This method does not set
-        // m_IsStartFreeSpin.
+        // Here the argument is the spin count itself, not an index.
+        m_IsStartFreeSpin = true;
         m_NowMission.FreeAll = FreeSpinNum;
         m_NowMission.FreeTime = FreeSpinNum;
         m_NowMission.FreeBonusAll = 0;
