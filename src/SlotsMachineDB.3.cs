@@ -888,6 +888,12 @@ public partial class SlotsMachineDB : DataBase
         m_ALLTopCollectName = ConfigList(node, "ALLTopCollectName");
         m_SlotsIconNumLow = ConfigList(node, "SlotsIconNumLow").ConvertAll<int>(int.Parse);
         m_SlotsIconNumHigh = ConfigList(node, "SlotsIconNumHigh").ConvertAll<int>(int.Parse);
+        // Reel speeds, in icon heights a second, and the wait between two reels' stops in seconds.
+        RowSpeed = int.Parse(ConfigValue(node, "RowSpeed", "30"));
+        RowFreeSpeed = int.Parse(ConfigValue(node, "RowFreeSpeed", "40"));
+        RowSlowSpeed = int.Parse(ConfigValue(node, "RowSlowSpeed", "5"));
+        RowUpSpeed = int.Parse(ConfigValue(node, "RowUpSpeed", "10"));
+        RowStopDelayTime = float.Parse(ConfigValue(node, "RowStopDelayTime", "0.2"));
     }
 
     private string ConfigValue(XmlNode node, string name, string defaultValue)
