@@ -258,6 +258,45 @@ public class MachineTests : EventHandler
     }
 
     [Fact]
+    public void Job15_TimeBarFromTheServer_AndTheDailyBar()
+    {
+        SlotsMachineDB db = Boot(EM_GAMEEVENT.TimeBar);
+        db.F_InitSlots(Buffalo());
+        db.F_TimeBarServer();
+        Wait(() => m_Events.Count > 0);
+        Assert.Equal(new[] { 300, 1, 10 }, new[] { db.V_TimeBarTime, db.V_TimeBarType, db.V_TimeBarAll });
+        Assert.InRange(db.V_TimeBarGo, 0, 10);
+
+        db.DailyBarFirst("<task result=\"2_bar_4_10_50_900\"/>");
+        Assert.Equal(new long[] { 2, 4, 10, 50, 900 }, new long[] { db.V_DailyBarType, db.V_DailyBarGo, db.V_DailyBarAll, db.V_DailyBarBonusC, db.V_DailyBarBonusAll });
+        Assert.Equal("bar", db.V_DailyBarScr);
+        db.DailyBarFirst("<root/>");
+        Assert.Equal(new long[] { 0, 0, 0, 0, 0 }, new long[] { db.V_DailyBarType, db.V_DailyBarGo, db.V_DailyBarAll, db.V_DailyBarBonusC, db.V_DailyBarBonusAll });
+    }
+
+    [Fact]
+    public void TimeBar_EmptyPartAfterTheColon_KeepsTheBar_AndStillSendsTheEvent()
+    {
+        SlotsMachineDB db = Boot(EM_GAMEEVENT.TimeBar);
+        db.F_InitSlots(Buffalo());
+        db.F_TimeBarServer();
+        Wait(() => m_Events.Count == 1);
+        int go = db.V_TimeBarGo;
+        Func<Dictionary<string, string>, string> spin = Game.Server.Actions["spin"];
+        Game.Server.Actions["spin"] = fields => "<root><result play=\"x:\"/></root>";
+        try
+        {
+            db.F_TimeBarServer();
+            Wait(() => m_Events.Count == 2);
+        }
+        finally
+        {
+            Game.Server.Actions["spin"] = spin;
+        }
+        Assert.Equal(new[] { 300, 1, go, 10 }, new[] { db.V_TimeBarTime, db.V_TimeBarType, db.V_TimeBarGo, db.V_TimeBarAll });
+    }
+
+    [Fact]
     public void Job16_JackPotAndDragonsData()
     {
         SlotsMachineDB db = Boot();
