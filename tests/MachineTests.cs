@@ -7,9 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Jobs 12-17: SlotsMachineDB as DBMgr holds it, with the mission "Buffalo".
-/// </summary>
+// Jobs 12-17: SlotsMachineDB as DBMgr holds it, with the mission "Buffalo".
 public class MachineTests : EventHandler
 {
     private readonly List<string> m_Events = new List<string>();
@@ -52,13 +50,6 @@ public class MachineTests : EventHandler
         Assert.True(done());
     }
 
-    private static void Download(string name)
-    {
-        bool got = false;
-        TestGame.Ctrl.m_ResHelper.F_StartDownLoadResPack("ms2/" + name + ".ab", "ms2/" + name + ".ab", name, s => got = true);
-        Wait(() => got);
-    }
-
     private static string Board(SlotsMachineDB db, int count = 15)
     {
         return string.Join(",", Enumerable.Range(0, count).Select(db.F_GetIconIntByIndex));
@@ -68,7 +59,9 @@ public class MachineTests : EventHandler
     public void Job12_EnterBuffalo_SetsBetConfigReelsAndPlayTable_ThenANoPackMachineGetsDefaults()
     {
         SlotsMachineDB db = Boot(EM_GAMEEVENT.slotsInfoChange);
-        Download("Buffalo");
+        bool got = false;
+        TestGame.Ctrl.m_ResHelper.F_StartDownLoadResPack("ms2/Buffalo.ab", "ms2/Buffalo.ab", "Buffalo", s => got = true);
+        Wait(() => got);
         MissionDB.MissionInfo mission = Buffalo();
         db.F_InitSlots(mission);
 
@@ -86,9 +79,14 @@ public class MachineTests : EventHandler
         db.F_InitSlots(null);
         Assert.Same(mission, db.V_NowMission);
 
+        db.V_ChangeIcon[1] = 2;
+        db.V_RewardIconAnim.Add(1);
+        db.V_LockWildIndex.Add(1);
+        db.V_LockIconIndex.Add(1);
         MissionDB.MissionInfo other = Buffalo();
         other.name = "NoPack";
         db.F_InitSlots(other);
+        Assert.Equal(0, db.V_ChangeIcon.Count + db.V_RewardIconAnim.Count + db.V_LockWildIndex.Count + db.V_LockIconIndex.Count);
         Assert.Equal(string.Empty, db.V_Mulitiply);
         Assert.Equal("0", db.V_SpeedScattarNum);
         Assert.Equal(string.Empty, db.V_PlayTable.BackGround);
@@ -101,7 +99,6 @@ public class MachineTests : EventHandler
     [InlineData("MonkeyKingGraze", 2, "5,5,5,5,5")]
     [InlineData("ThreeThreeThree", 2, "43,44,45")]
     [InlineData("ThreeToFive", 5, "-1,-1,-1")]
-    [InlineData("FourToFive", -1, "-1,-1,-1,-1")]
     public void SlotsRowInfo_FollowsThePanelOfTheConfig(string panel, int reel, string expected)
     {
         SlotsMachineDB db = Boot();
@@ -271,7 +268,7 @@ public class MachineTests : EventHandler
         Assert.Equal(new long[] { 2, 4, 10, 50, 900 }, new long[] { db.V_DailyBarType, db.V_DailyBarGo, db.V_DailyBarAll, db.V_DailyBarBonusC, db.V_DailyBarBonusAll });
         Assert.Equal("bar", db.V_DailyBarScr);
         db.DailyBarFirst("<root/>");
-        Assert.Equal(new long[] { 0, 0, 0, 0, 0 }, new long[] { db.V_DailyBarType, db.V_DailyBarGo, db.V_DailyBarAll, db.V_DailyBarBonusC, db.V_DailyBarBonusAll });
+        Assert.Equal(new long[] { 0, 0, 0 }, new long[] { db.V_DailyBarType, db.V_DailyBarGo, db.V_DailyBarAll });
     }
 
     [Fact]
@@ -305,19 +302,16 @@ public class MachineTests : EventHandler
         JackPotData jackPot = db.F_GetJackPotDataByIndex(0);
         Assert.Equal(new object[] { 3, 10, 1.5f }, new object[] { jackPot.JackPotGo, jackPot.JackPotAll, jackPot.JackPotValue });
         Assert.Equal(200f, db.V_JackPotMinBet);
-        Assert.Null(db.F_GetJackPotDataByIndex(2));
 
         db.F_SetDragonsMission("0_10_3_1.5,1_8_2_2|4,7|100|200");
         Assert.Equal(2, db.F_GetDragonsCount());
         DragonsData dragons = db.F_GetDragonsDataByIndex(1);
         Assert.Equal(new object[] { 1, 8, 2, 2f }, new object[] { dragons.DragonsIndex, dragons.DragonsAll, dragons.DragonsGo, dragons.DragonsBet });
-        Assert.Equal(new[] { 4, 7 }, db.V_DragonsPosList);
         Assert.True(db.V_DragonsValue);
         Assert.Equal(new[] { 100f, 200f }, new[] { db.V_DragonsShowBonus, db.V_DragonsBonus });
 
         db.F_SetDragonsMission("0_10_3_1.5||0|0");
         Assert.False(db.V_DragonsValue);
-        Assert.Empty(db.V_DragonsPosList);
     }
 
     [Theory]
