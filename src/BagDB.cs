@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Xml;
 
 /// <summary>
 /// The player's bag: bonuses and start-game gifts.
@@ -6,11 +9,42 @@ using System.Collections.Generic;
 public class BagDB : DataBase
 {
     public List<string> V_BagBonusList = new List<string>();
-    public string V_StartGameBagID;
     public List<string> V_StartGameBagList = new List<string>();
     public int V_StartGameBagNum;
 
+    public string V_StartGameBagID
+    {
+        get { return V_StartGameBagList.Count > 0 ? V_StartGameBagList[0] : string.Empty; }
+    }
+
+    public override void F_GetGameDataFromServer()
+    {
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("gift", new Hashtable(), Bag_CallBack, false);
+    }
+
+    private void Bag_CallBack(string xml)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        XmlNode node = doc.SelectSingleNode("root/bag");
+        V_BagBonusList = new List<string>(node.Attributes["bonus"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
+        V_StartGameBagList = new List<string>(node.Attributes["start"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
+        V_StartGameBagNum = V_StartGameBagList.Count;
+    }
+
     public void F_GetGiftById(string id, int flag)
     {
+        Hashtable hashtable = new Hashtable();
+        hashtable.Add("id", id);
+        hashtable.Add("flag", flag);
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("gift", hashtable, Gift_CallBack, false);
+    }
+
+    private void Gift_CallBack(string xml)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        bool ok = doc.SelectSingleNode("root/gift").Attributes["ok"].Value == "1";
+        m_ControlMgr.m_EventMgr.SendEvent(ok ? EM_GAMEEVENT.GetBagOK : EM_GAMEEVENT.GetBagNotOK, null);
     }
 }
