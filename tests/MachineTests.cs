@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Jobs 12-17: SlotsMachineDB as DBMgr holds it, with the mission "Buffalo".
@@ -29,7 +30,7 @@ public class MachineTests : EventHandler
         return TestGame.Ctrl.m_DBMgr.m_slotsDB;
     }
 
-    // As MissionDB.SlotsInfo_CallBack builds it from the lobby's mission list.
+    // As MissionDB.SlotsInfo_CallBack builds it from the lobby's mission list, with fields to vary.
     private static MissionDB.MissionInfo Buffalo(string icon = "1,2,3,4,5,6,7,8,9,10,12,13")
     {
         MissionDB.MissionInfo mission = new MissionDB.MissionInfo();
@@ -59,15 +60,18 @@ public class MachineTests : EventHandler
     public void Job12_EnterBuffalo_SetsBetConfigReelsAndPlayTable_ThenANoPackMachineGetsDefaults()
     {
         SlotsMachineDB db = Boot(EM_GAMEEVENT.slotsInfoChange);
-        bool got = false;
-        TestGame.Ctrl.m_ResHelper.F_StartDownLoadResPack("ms2/Buffalo.ab", "ms2/Buffalo.ab", "Buffalo", s => got = true);
-        Wait(() => got);
-        MissionDB.MissionInfo mission = Buffalo();
+        SceneManager.LoadScene("Scence");
+        MissionDB missions = TestGame.Ctrl.m_DBMgr.m_MissionDB;
+        Wait(() => missions.F_GetChapterInfoByName("Buffalo") != null);
+        MissionDB.MissionInfo mission = missions.F_GetChapterInfoByName("Buffalo");
+        // The lobby's machine list (not in src) downloads the pack before it enters.
+        TestGame.Ctrl.m_ResHelper.F_StartDownLoadResPack(mission.DownUrl, "ms2/Buffalo.ab", mission.name, null);
+        Wait(() => TestGame.Ctrl.m_ResHelper.F_IsHasMissionRes("Buffalo"));
         db.F_InitSlots(mission);
 
         Assert.Same(mission, db.V_NowMission);
         Assert.Equal(25, db.V_SelectRuleNum);
-        Assert.Equal(250, db.V_PlayCost);
+        Assert.Equal(25 * 100, db.V_PlayCost);
         Assert.Contains("slotsInfoChange", m_Events);
         Assert.Equal(new[] { 3, 3, 3, 3, 3 }, db.V_IconEachRow);
         Assert.All(Board(db).Split(','), icon => Assert.Contains(icon, mission.icon.Split(',')));
