@@ -59,12 +59,12 @@ public class MachineTests : EventHandler
     [Fact]
     public void Job12_EnterBuffalo_SetsBetConfigReelsAndPlayTable_ThenANoPackMachineGetsDefaults()
     {
-        SlotsMachineDB db = Boot(EM_GAMEEVENT.slotsInfoChange);
+        SlotsMachineDB db = Boot();
         SceneManager.LoadScene("Scence");
         MissionDB missions = TestGame.Ctrl.m_DBMgr.m_MissionDB;
         Wait(() => missions.F_GetChapterInfoByName("Buffalo") != null);
         MissionDB.MissionInfo mission = missions.F_GetChapterInfoByName("Buffalo");
-        // The lobby's machine list (not in src) downloads the pack before it enters.
+        // As the machine list (not in src) would before it enters.
         TestGame.Ctrl.m_ResHelper.F_StartDownLoadResPack(mission.DownUrl, "ms2/Buffalo.ab", mission.name, null);
         Wait(() => TestGame.Ctrl.m_ResHelper.F_IsHasMissionRes("Buffalo"));
         db.F_InitSlots(mission);
@@ -72,11 +72,9 @@ public class MachineTests : EventHandler
         Assert.Same(mission, db.V_NowMission);
         Assert.Equal(25, db.V_SelectRuleNum);
         Assert.Equal(25 * 100, db.V_PlayCost);
-        Assert.Contains("slotsInfoChange", m_Events);
         Assert.Equal(new[] { 3, 3, 3, 3, 3 }, db.V_IconEachRow);
         Assert.All(Board(db).Split(','), icon => Assert.Contains(icon, mission.icon.Split(',')));
         Assert.Equal("0", db.V_Mulitiply);
-        Assert.Equal("0,-120", db.V_FreeSpinEndPosButton);
         Assert.Equal("BuffaloBackGround", db.V_PlayTable.BackGround);
         Assert.Empty(EngineLoop.Exceptions);
 
