@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 18-20: spinning in the machine scene that `enter Buffalo` opens from the lobby.
+/// </summary>
+public class SpinTests : EventHandler
+{
+    List<string> m_Events = new List<string>();
+    List<int> m_Started = new List<int>();
+    List<int> m_Landed = new List<int>();
+    List<int> m_LandFrames = new List<int>();
+
+    public void HandleEventMsg(EM_GAMEEVENT EventId, string Parameter1, string Parameter2)
+    {
+        m_Events.Add(EventId.ToString());
+    }
+
+    static SlotsMachineDB Db { get { return TestGame.Ctrl.m_DBMgr.m_slotsDB; } }
+    static LvDB Lv { get { return TestGame.Ctrl.m_DBMgr.m_LvDB; } }
+
+    static Slots_RowPre Strip(int reel)
+    {
+        return GameObject.Find("Row_" + (reel + 1)).GetComponentInChildren<Slots_RowPre>();
+    }
+
+    static string Icons(int reel)
+    {
+        return string.Join(",", Array.ConvertAll(Strip(reel).GetComponentsInChildren<UISprite>(), s => s.spriteName));
+    }
+
+    void Enter(Action<MissionDB.MissionInfo> setup = null)
+    {
+        TestGame.Boot();
+        TestGame.Run("click UserLoginMgr OnClickGuestLogin", "wait 10", "key Escape", "wait 5");
+        if (setup != null)
+        {
+            setup(TestGame.Ctrl.m_DBMgr.m_MissionDB.F_GetChapterInfoByName("Buffalo"));
+        }
+        TestGame.Run("enter Buffalo", "wait 1");
+        Lv.F_ChangePlayerPoint(1000000);
+        foreach (EM_GAMEEVENT e in new[] { EM_GAMEEVENT.slotsResultOk, EM_GAMEEVENT.SpinEnd, EM_GAMEEVENT.IconStopChangeClone, EM_GAMEEVENT.TimeBar })
+        {
+            TestGame.Ctrl.m_EventMgr.F_RegisterEvent(e, this);
+        }
+    }
+
+    /// <summary>Taps spin (or runs the commands) and plays frames until the spin has ended, noting
+    /// the order the reels leave and land in; each frame it calls onFrame.</summary>
+    void Play(Action onFrame = null, params string[] commands)
+    {
+        m_Events.Clear();
+        TestGame.Run(commands.Length > 0 ? commands : new[] { "click GameConsole OnClickSpin", "click GameConsole OnClickedSpinRelease" });
+        for (int frame = 0; frame < 300 && !m_Events.Contains("SpinEnd"); frame++)
+        {
+            Game.Frames(Game.FrameTime);
+            for (int reel = 0; reel < 5; reel++)
+            {
+                bool home = Strip(reel).transform.localPosition.y == -184f;
+                if (!home && !m_Started.Contains(reel))
+                {
+                    m_Started.Add(reel);
+                }
+                else if (home && m_Started.Contains(reel) && !m_Landed.Contains(reel))
+                {
+                    m_Landed.Add(reel);
+                    m_LandFrames.Add(frame);
+                }
+            }
+            if (onFrame != null)
+            {
+                onFrame();
+            }
+        }
+        TestGame.Run("wait 1");
+    }
+
+    [Fact]
+    public void Job18_ASpinRunsTheReelsInTurnStopsThemOnTheBoardAndCreditsTheWin()
+    {
+        Enter();
+        long coins = Lv.V_GetNowPoint;
+        Play();
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, m_Started);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, m_Landed);
+        Assert.Equal(new[] { "slotsResultOk", "TimeBar", "SpinEnd" }, m_Events);
+        for (int reel = 0; reel < 5; reel++)
+        {
+            Assert.Equal(Db.F_GetSlotsRowInfo(reel), Icons(reel));
+        }
+        Assert.Equal(coins - Db.V_PlayCost + Db.V_LastWin, Lv.V_GetNowPoint);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AForcedWinBuildsTheBoardFromItsLineAndTheScatterWinsFreeSpins()
+    {
+        Enter();
+        TestGame.Ctrl.m_PhoneHelper.AdminTestValue = "9";
+        Play();
+        Assert.Equal(string.Empty, TestGame.Ctrl.m_PhoneHelper.AdminTestValue);
+        Assert.Equal(new[] { 1, 9, 5 }, new[] { Db.F_GetLineIdByIndex(0), Db.F_GetWinIconIdByLine(0), Db.F_GetWinIconNumByLine(0) });
+        Assert.Equal((Db.m_selMult * 200).ToString(), Db.F_GetLineBonusByIndex(0));
+        Assert.Equal(TestGame.Ctrl.m_DBMgr.m_RuleConfig.F_GetRuleInfoById(1), Db.F_GetLineIdListByIndex(0));
+        foreach (string cell in Db.F_GetLineIdListByIndex(0).Split(','))
+        {
+            Assert.Contains(Db.F_GetIconByIndex(int.Parse(cell)), new[] { "9", "11" });
+        }
+        Assert.True(Db.V_LastWin >= Db.m_selMult * 200);
+
+        TestGame.Ctrl.m_PhoneHelper.AdminTestValue = "13";
+        Play();
+        Assert.Equal(13, Db.F_GetSpeWinIconIdByIndex(0));
+        foreach (string cell in Db.F_GetSpeWinIconPosByIndex(0).Split('_'))
+        {
+            Assert.Equal("13", Db.F_GetIconByIndex(int.Parse(cell)));
+        }
+        Assert.Equal(10, Db.V_FreeSpinNum);
+        Assert.True(Db.V_IsNewFreeSpin);
+        Assert.Equal(EM_RewardStyle.freeSpinReward, Db.V_RewardStyle);
+    }
+
+    [Fact]
+    public void TheLastFreeSpinIsFreeAndEndsTheRound()
+    {
+        Enter(mission => { mission.FreeTime = 1; mission.FreeAll = 5; });
+        long coins = Lv.V_GetNowPoint;
+        TestGame.Ctrl.m_PhoneHelper.AdminTestValue = "1";
+        Play();
+        Assert.Equal(coins + Db.V_LastWin, Lv.V_GetNowPoint);
+        Assert.Equal(0, Db.V_FreeSpinNum);
+        Assert.True(Db.V_SpinInFreeSpin);
+        Assert.True(Db.V_FirstEndFreeSpin);
+        Assert.Equal(5, Db.V_EndFreeAllNum);
+    }
+
+    [Fact]
+    public void ShortOfCoinsTheReelsStayAndTheSpinEnds()
+    {
+        Enter();
+        Lv.F_ChangePlayerPoint(-Lv.V_GetNowPoint);
+        Play();
+        Assert.Empty(m_Started);
+        Assert.Equal(new[] { "slotsResultOk", "SpinEnd" }, m_Events);
+        Assert.True(Db.V_NotEnoughMoney);
+        Assert.Equal(0, Lv.V_GetNowPoint);
+    }
+
+    [Fact]
+    public void RespinRowsAlreadyLockedNeitherStartNorStop()
+    {
+        Enter(mission => { mission.IfRespin = true; mission.RespinAnim[0] = new List<int> { 0, 1, 2, 6, 7, 8 }; });
+        Db.V_RespinNum = 1;
+        Play();
+        Assert.Equal(new[] { 1, 3, 4 }, m_Started);
+        Assert.Equal(new[] { 1, 3, 4 }, m_Landed);
+        Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
+    }
+
+    [Fact]
+    public void Job19_ReelEventsHideShowAndChangeIcons()
+    {
+        Enter();
+        UISprite[] reel1 = Strip(1).GetComponentsInChildren<UISprite>();
+        EventMgr events = TestGame.Ctrl.m_EventMgr;
+        events.SendEvent(EM_GAMEEVENT.StartPlayIconAnim, "4");
+        Assert.False(reel1[1].gameObject.activeSelf);
+        events.SendEvent(EM_GAMEEVENT.EndPlayIconAnim, null);
+        Assert.True(reel1[1].gameObject.activeSelf);
+        events.SendEvent(EM_GAMEEVENT.ChangeIconPic, "3", "7");
+        events.SendEvent(EM_GAMEEVENT.ChangeIconPicAlpha, "5", "8");
+        Db.V_SpecShowTransparent = 0.5f;
+        events.SendEvent(EM_GAMEEVENT.ChangeIconPicAlpha, "4", "6");
+        events.SendEvent(EM_GAMEEVENT.PropWildAnim, "0", "9");
+        events.SendEvent(EM_GAMEEVENT.PropWildAnim, "2", "14");
+        Assert.Equal("7,6,8", Icons(1));
+        Assert.Equal(0.5f, reel1[1].alpha);
+        Assert.Equal("11_2", Strip(4).GetComponentsInChildren<UISprite>()[2].spriteName);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ASpinStopLandsTheRestOfTheReelsAtOnce()
+    {
+        Enter();
+        bool sent = false;
+        Play(() =>
+        {
+            if (!sent && m_Events.Contains("slotsResultOk"))
+            {
+                sent = true;
+                TestGame.Ctrl.m_EventMgr.SendEvent(EM_GAMEEVENT.SpinStop, null);
+            }
+        });
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, m_Landed);
+        Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
+        Assert.True(m_LandFrames[4] - m_LandFrames[0] <= 5);
+    }
+
+    [Theory]
+    [InlineData(1, 2)]
+    [InlineData(4, 4)]
+    public void TheCloneCarriesAReelsIconOntoTheNextReel(int reel, int changed)
+    {
+        Enter();
+        Db.V_Clone = "1";
+        Db.V_ChangeIcon[reel] = 7;
+        Play();
+        Assert.Contains("IconStopChangeClone", m_Events);
+        Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
+        Assert.Equal("7,7,7", Icons(changed));
+        Assert.Null(GameObject.Find("Clone_" + reel));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheSpeedUpShowsOverItsReelsUntilTheSpinEnds()
+    {
+        Enter();
+        Db.V_SpeedUpAnimName = "SpeedUp";
+        Db.SpeedUpReelJiaSuRow.Add("3");
+        Db.SpeedUpReelShanRow.Add("1");
+        Db.SpeedUpReelShan.Add("4");
+        List<string> seen = new List<string>();
+        Play(() =>
+        {
+            foreach (string name in new[] { "speedUpLine1", "speedUp4" })
+            {
+                if (GameObject.Find(name) != null && !seen.Contains(name))
+                {
+                    seen.Add(name);
+                }
+            }
+            if (GameObject.Find("speedUpLine1") != null)
+            {
+                TestGame.Ctrl.m_EventMgr.SendEvent(EM_GAMEEVENT.EndFreeSpin, "1");
+                Assert.Null(GameObject.Find("speedUpLine1"));
+            }
+        });
+        Assert.Equal(new[] { "speedUp4", "speedUpLine1" }, seen);
+        Assert.Null(GameObject.Find("speedUpLine1"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void Job20_AdminTestShowsItsEntriesForcesTestSpinsAndSetsReelSpeeds()
+    {
+        Enter();
+        MissionDB.MissionInfo mission = Db.V_NowMission;
+        Assert.Equal(mission.AdminTest[0].Split('_')[1], GameObject.Find("Test1").GetComponentInChildren<UILabel>().text);
+        TestGame.Run("click AdminTest OnClickShow", "wait 1");
+        Assert.Equal(Vector3.zero, GameObject.Find("AdminTest").transform.localPosition);
+        Play(null, "click AdminTest OnClickTest1");
+        Assert.Equal(int.Parse(mission.AdminTest[0].Split('_')[2]), Db.F_GetWinIconIdByLine(0));
+        Assert.NotEqual(Vector3.zero, GameObject.Find("AdminTest").transform.localPosition);
+
+        GameObject.Find("SpeedInput").GetComponent<UIInput>().text = "20,8,4,0.5";
+        TestGame.Run("click AdminTest OnClickTestSpeed");
+        Assert.Equal(new[] { 20f, 8f, 4f, 0.5f }, new[] { Db.RowSpeed, Db.RowUpSpeed, Db.RowSlowSpeed, Db.RowStopDelayTime });
+        GameObject.Find("SpeedInput").GetComponent<UIInput>().text = "fast";
+        TestGame.Run("click AdminTest OnClickTestSpeed");
+        Assert.IsType<FormatException>(Assert.Single(EngineLoop.Exceptions));
+    }
+}
