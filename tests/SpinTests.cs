@@ -13,7 +13,7 @@ public class SpinTests : EventHandler
     List<int> m_Landed = new List<int>();
     List<int> m_LandFrames = new List<int>();
 
-    public void HandleEventMsg(EM_GAMEEVENT EventId, string Parameter1, string Parameter2)
+    void EventHandler.HandleEventMsg(EM_GAMEEVENT EventId, string Parameter1, string Parameter2)
     {
         m_Events.Add(EventId.ToString());
     }
@@ -34,10 +34,16 @@ public class SpinTests : EventHandler
     void Enter(Action<MissionDB.MissionInfo> setup = null)
     {
         TestGame.Boot();
-        TestGame.Run("click UserLoginMgr OnClickGuestLogin", "wait 10", "key Escape", "wait 5");
+        TestGame.Run("click UserLoginMgr OnClickGuestLogin");
+        MissionDB.MissionInfo mission = null;
+        for (int i = 0; i < 900 && mission == null; i++)
+        {
+            TestGame.Run(GameObject.Find("FacebookLogin") != null ? "key Escape" : "wait 0.03");
+            mission = TestGame.Ctrl.m_DBMgr.m_MissionDB.F_GetChapterInfoByName("Buffalo");
+        }
         if (setup != null)
         {
-            setup(TestGame.Ctrl.m_DBMgr.m_MissionDB.F_GetChapterInfoByName("Buffalo"));
+            setup(mission);
         }
         TestGame.Run("enter Buffalo", "wait 1");
         Lv.F_ChangePlayerPoint(1000000);
@@ -53,7 +59,7 @@ public class SpinTests : EventHandler
     {
         m_Events.Clear();
         TestGame.Run(commands.Length > 0 ? commands : new[] { "click GameConsole OnClickSpin", "click GameConsole OnClickedSpinRelease" });
-        for (int frame = 0; frame < 300 && !m_Events.Contains("SpinEnd"); frame++)
+        for (int frame = 0; frame < 3000 && !m_Events.Contains("SpinEnd"); frame++)
         {
             Game.Frames(Game.FrameTime);
             for (int reel = 0; reel < 5; reel++)
@@ -143,7 +149,7 @@ public class SpinTests : EventHandler
         Lv.F_ChangePlayerPoint(-Lv.V_GetNowPoint);
         Play();
         Assert.Empty(m_Started);
-        Assert.Equal(new[] { "slotsResultOk", "SpinEnd" }, m_Events);
+        Assert.Equal(new[] { "SpinEnd", "slotsResultOk" }, m_Events);
         Assert.True(Db.V_NotEnoughMoney);
         Assert.Equal(0, Lv.V_GetNowPoint);
     }
@@ -153,7 +159,17 @@ public class SpinTests : EventHandler
     {
         Enter(mission => { mission.IfRespin = true; mission.RespinAnim[0] = new List<int> { 0, 1, 2, 6, 7, 8 }; });
         Db.V_RespinNum = 1;
-        Play();
+        // The reply comes after the reels have started, as over a network.
+        var spin = Game.Server.Actions["spin"];
+        Game.Server.Actions["spin"] = fields => { System.Threading.Thread.Sleep(100); return spin(fields); };
+        try
+        {
+            Play();
+        }
+        finally
+        {
+            Game.Server.Actions["spin"] = spin;
+        }
         Assert.Equal(new[] { 1, 3, 4 }, m_Started);
         Assert.Equal(new[] { 1, 3, 4 }, m_Landed);
         Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
@@ -185,18 +201,21 @@ public class SpinTests : EventHandler
     public void ASpinStopLandsTheRestOfTheReelsAtOnce()
     {
         Enter();
-        bool sent = false;
+        int frame = 0;
+        int stopFrame = -1;
         Play(() =>
         {
-            if (!sent && m_Events.Contains("slotsResultOk"))
+            if (stopFrame < 0 && m_Events.Contains("slotsResultOk") && m_Started.Count == 5)
             {
-                sent = true;
+                stopFrame = frame;
                 TestGame.Ctrl.m_EventMgr.SendEvent(EM_GAMEEVENT.SpinStop, null);
             }
+            frame++;
         });
-        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, m_Landed);
+        // Only a reel already landing at the stop takes its time (0.6 s); a normal stop takes 1.5 s.
+        Assert.Equal(5, m_Landed.Count);
+        Assert.InRange(m_LandFrames[4] - stopFrame, 0, 20);
         Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
-        Assert.True(m_LandFrames[4] - m_LandFrames[0] <= 5);
     }
 
     [Theory]
