@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
@@ -11,9 +12,6 @@ public class BagDB : DataBase
     public List<string> V_StartGameBagList = new List<string>();
     public int V_StartGameBagNum;
 
-    /// <summary>
-    /// The next start-game gift.
-    /// </summary>
     public string V_StartGameBagID
     {
         get { return V_StartGameBagList.Count > 0 ? V_StartGameBagList[0] : string.Empty; }
@@ -26,15 +24,14 @@ public class BagDB : DataBase
 
     private void Bag_CallBack(string xml)
     {
-        XmlNode node = Node(xml, "bag");
-        V_BagBonusList = List(node.Attributes["bonus"].Value);
-        V_StartGameBagList = List(node.Attributes["start"].Value);
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(xml);
+        XmlNode node = doc.SelectSingleNode("root/bag");
+        V_BagBonusList = new List<string>(node.Attributes["bonus"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
+        V_StartGameBagList = new List<string>(node.Attributes["start"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
         V_StartGameBagNum = V_StartGameBagList.Count;
     }
 
-    /// <summary>
-    /// Claims a gift; the server's answer sends GetBagOK or GetBagNotOK.
-    /// </summary>
     public void F_GetGiftById(string id, int flag)
     {
         Hashtable hashtable = new Hashtable();
@@ -45,19 +42,9 @@ public class BagDB : DataBase
 
     private void Gift_CallBack(string xml)
     {
-        bool ok = Node(xml, "gift").Attributes["ok"].Value == "1";
-        m_ControlMgr.m_EventMgr.SendEvent(ok ? EM_GAMEEVENT.GetBagOK : EM_GAMEEVENT.GetBagNotOK, null);
-    }
-
-    private static XmlNode Node(string xml, string name)
-    {
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(xml);
-        return doc.SelectSingleNode("root/" + name);
-    }
-
-    private static List<string> List(string text)
-    {
-        return text == string.Empty ? new List<string>() : new List<string>(text.Split(','));
+        bool ok = doc.SelectSingleNode("root/gift").Attributes["ok"].Value == "1";
+        m_ControlMgr.m_EventMgr.SendEvent(ok ? EM_GAMEEVENT.GetBagOK : EM_GAMEEVENT.GetBagNotOK, null);
     }
 }

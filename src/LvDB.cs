@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
@@ -51,8 +52,7 @@ public class LvDB : DataBase
     private string m_RactType;
 
     /// <summary>
-    /// The player's information is also asked for at start, so that the lobby's Start already
-    /// knows it (the welcome for a new player).
+    /// Asked for at start too, so that the lobby's Start knows a new player (the welcome).
     /// </summary>
     public override void F_GetGameDataFromServer()
     {
@@ -97,10 +97,6 @@ public class LvDB : DataBase
         m_Ctrls = List(Attr(node, "ctrls", string.Empty));
     }
 
-    /// <summary>
-    /// The FreeSpinWin and MathUpWin quests are empty as string.Empty, the battle quest as null,
-    /// as the lobby compares them.
-    /// </summary>
     public void QuestInfoAll_CallBack(string xml)
     {
         XmlNode node = Node(xml, "quest");
@@ -120,9 +116,6 @@ public class LvDB : DataBase
         QuestInfo_Target_MegaWin = long.Parse(Attr(node, "Target_MegaWin", "0"));
     }
 
-    /// <summary>
-    /// A fund maximum of -1 means there is no fund.
-    /// </summary>
     public void UserCollect_CallBack(string xml)
     {
         XmlNode node = Node(xml, "collect");
@@ -158,7 +151,7 @@ public class LvDB : DataBase
 
     private static List<string> List(string text)
     {
-        return text == string.Empty ? new List<string>() : new List<string>(text.Split(','));
+        return new List<string>(text.Split(',', StringSplitOptions.RemoveEmptyEntries));
     }
 
     /// <summary>

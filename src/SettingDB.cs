@@ -13,9 +13,6 @@ public class SettingDB : DataBase
         public string GotoImgAdd;
         public float Rate;
         public float RateFirst;
-        /// <summary>
-        /// The activity's effect and its value (F_GetActiveEff).
-        /// </summary>
         public int Type;
         public float Eff;
     }
@@ -34,6 +31,9 @@ public class SettingDB : DataBase
         public string PurchaseValue4;
     }
 
+    private List<ActivityInfo> m_ActivityList = new List<ActivityInfo>();
+    private string m_PreferentialInfo;
+    private string m_DailyTasks;
     public string FiristBuy_pid;
     public long FirstBuy_remainder;
     public string IsAd;
@@ -45,9 +45,6 @@ public class SettingDB : DataBase
     public string V_NewsTime;
     public string V_NoAlertCoins;
     public int V_ShowActiveIndex;
-    private List<ActivityInfo> m_ActivityList = new List<ActivityInfo>();
-    private string m_PreferentialInfo;
-    private string m_DailyTasks;
 
     public int V_Effect
     {
@@ -212,8 +209,7 @@ public class SettingDB : DataBase
     }
 
     /// <summary>
-    /// The purchase left pending by an earlier session is kept in PlayerPrefs "LastPurchase" as
-    /// "type|value1|value2|value3|value4".
+    /// A pending purchase is kept in PlayerPrefs "LastPurchase" as "type|value1|...|value4".
     /// </summary>
     public void DeleteLastPurchase()
     {
@@ -236,9 +232,6 @@ public class SettingDB : DataBase
         return m_ActivityList[index];
     }
 
-    /// <summary>
-    /// The value of the first activity with that effect, or -1 when none has it.
-    /// </summary>
     public float F_GetActiveEff(int type)
     {
         ActivityInfo info = m_ActivityList.Find(a => a.Type == type);

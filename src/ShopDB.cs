@@ -15,12 +15,17 @@ public class ShopDB : DataBase
 
     public void F_CheckBuyIsSuccess2(string type, string pid, string receipt, string signature)
     {
-        Verify(type, pid, receipt, signature);
+        Hashtable hashtable = new Hashtable();
+        hashtable.Add("type", type);
+        hashtable.Add("pid", pid);
+        hashtable.Add("receipt", receipt);
+        hashtable.Add("signature", signature);
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("verify", hashtable, Verify_CallBack, false);
     }
 
     public void F_CheckBuyIsSuccessPig2(string signature, string pid, string receipt)
     {
-        Verify("pig", pid, receipt, signature);
+        F_CheckBuyIsSuccess2("pig", pid, receipt, signature);
     }
 
     public void F_GetShopInfo()
@@ -35,19 +40,8 @@ public class ShopDB : DataBase
         V_BuyEffect = doc.SelectSingleNode("root/shop").Attributes["buyEffect"].Value;
     }
 
-    private void Verify(string type, string pid, string receipt, string signature)
-    {
-        Hashtable hashtable = new Hashtable();
-        hashtable.Add("type", type);
-        hashtable.Add("pid", pid);
-        hashtable.Add("receipt", receipt);
-        hashtable.Add("signature", signature);
-        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("verify", hashtable, Verify_CallBack, false);
-    }
-
     /// <summary>
-    /// The server's answer settles the pending purchase. The stand-in's is always unpaid, so
-    /// nothing is credited.
+    /// The answer settles the pending purchase; an unpaid one credits nothing.
     /// </summary>
     private void Verify_CallBack(string xml)
     {

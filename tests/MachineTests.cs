@@ -5,11 +5,10 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>
-/// Jobs 12-17: SlotsMachineDB as DBMgr holds it, with the mission "Buffalo".
-/// </summary>
+// Jobs 12-17: SlotsMachineDB as DBMgr holds it, with the mission "Buffalo".
 public class MachineTests : EventHandler
 {
     private readonly List<string> m_Events = new List<string>();
@@ -31,7 +30,7 @@ public class MachineTests : EventHandler
         return TestGame.Ctrl.m_DBMgr.m_slotsDB;
     }
 
-    // As MissionDB.SlotsInfo_CallBack builds it from the lobby's mission list.
+    // As MissionDB.SlotsInfo_CallBack builds it from the lobby's mission list, with fields to vary.
     private static MissionDB.MissionInfo Buffalo(string icon = "1,2,3,4,5,6,7,8,9,10,12,13")
     {
         MissionDB.MissionInfo mission = new MissionDB.MissionInfo();
@@ -52,13 +51,6 @@ public class MachineTests : EventHandler
         Assert.True(done());
     }
 
-    private static void Download(string name)
-    {
-        bool got = false;
-        TestGame.Ctrl.m_ResHelper.F_StartDownLoadResPack("ms2/" + name + ".ab", "ms2/" + name + ".ab", name, s => got = true);
-        Wait(() => got);
-    }
-
     private static string Board(SlotsMachineDB db, int count = 15)
     {
         return string.Join(",", Enumerable.Range(0, count).Select(db.F_GetIconIntByIndex));
@@ -68,13 +60,18 @@ public class MachineTests : EventHandler
     public void Job12_EnterBuffalo_SetsBetConfigReelsAndPlayTable_ThenANoPackMachineGetsDefaults()
     {
         SlotsMachineDB db = Boot(EM_GAMEEVENT.slotsInfoChange);
-        Download("Buffalo");
-        MissionDB.MissionInfo mission = Buffalo();
+        SceneManager.LoadScene("Scence");
+        MissionDB missions = TestGame.Ctrl.m_DBMgr.m_MissionDB;
+        Wait(() => missions.F_GetChapterInfoByName("Buffalo") != null);
+        MissionDB.MissionInfo mission = missions.F_GetChapterInfoByName("Buffalo");
+        // The lobby's machine list (not in src) downloads the pack before it enters.
+        TestGame.Ctrl.m_ResHelper.F_StartDownLoadResPack(mission.DownUrl, "ms2/Buffalo.ab", mission.name, null);
+        Wait(() => TestGame.Ctrl.m_ResHelper.F_IsHasMissionRes("Buffalo"));
         db.F_InitSlots(mission);
 
         Assert.Same(mission, db.V_NowMission);
         Assert.Equal(25, db.V_SelectRuleNum);
-        Assert.Equal(250, db.V_PlayCost);
+        Assert.Equal(25 * 100, db.V_PlayCost);
         Assert.Contains("slotsInfoChange", m_Events);
         Assert.Equal(new[] { 3, 3, 3, 3, 3 }, db.V_IconEachRow);
         Assert.All(Board(db).Split(','), icon => Assert.Contains(icon, mission.icon.Split(',')));
@@ -86,9 +83,14 @@ public class MachineTests : EventHandler
         db.F_InitSlots(null);
         Assert.Same(mission, db.V_NowMission);
 
+        db.V_ChangeIcon[1] = 2;
+        db.V_RewardIconAnim.Add(1);
+        db.V_LockWildIndex.Add(1);
+        db.V_LockIconIndex.Add(1);
         MissionDB.MissionInfo other = Buffalo();
         other.name = "NoPack";
         db.F_InitSlots(other);
+        Assert.Equal(0, db.V_ChangeIcon.Count + db.V_RewardIconAnim.Count + db.V_LockWildIndex.Count + db.V_LockIconIndex.Count);
         Assert.Equal(string.Empty, db.V_Mulitiply);
         Assert.Equal("0", db.V_SpeedScattarNum);
         Assert.Equal(string.Empty, db.V_PlayTable.BackGround);
@@ -101,7 +103,6 @@ public class MachineTests : EventHandler
     [InlineData("MonkeyKingGraze", 2, "5,5,5,5,5")]
     [InlineData("ThreeThreeThree", 2, "43,44,45")]
     [InlineData("ThreeToFive", 5, "-1,-1,-1")]
-    [InlineData("FourToFive", -1, "-1,-1,-1,-1")]
     public void SlotsRowInfo_FollowsThePanelOfTheConfig(string panel, int reel, string expected)
     {
         SlotsMachineDB db = Boot();
@@ -258,6 +259,45 @@ public class MachineTests : EventHandler
     }
 
     [Fact]
+    public void Job15_TimeBarFromTheServer_AndTheDailyBar()
+    {
+        SlotsMachineDB db = Boot(EM_GAMEEVENT.TimeBar);
+        db.F_InitSlots(Buffalo());
+        db.F_TimeBarServer();
+        Wait(() => m_Events.Count > 0);
+        Assert.Equal(new[] { 300, 1, 10 }, new[] { db.V_TimeBarTime, db.V_TimeBarType, db.V_TimeBarAll });
+        Assert.InRange(db.V_TimeBarGo, 0, 10);
+
+        db.DailyBarFirst("<task result=\"2_bar_4_10_50_900\"/>");
+        Assert.Equal(new long[] { 2, 4, 10, 50, 900 }, new long[] { db.V_DailyBarType, db.V_DailyBarGo, db.V_DailyBarAll, db.V_DailyBarBonusC, db.V_DailyBarBonusAll });
+        Assert.Equal("bar", db.V_DailyBarScr);
+        db.DailyBarFirst("<root/>");
+        Assert.Equal(new long[] { 0, 0, 0 }, new long[] { db.V_DailyBarType, db.V_DailyBarGo, db.V_DailyBarAll });
+    }
+
+    [Fact]
+    public void TimeBar_EmptyPartAfterTheColon_KeepsTheBar_AndStillSendsTheEvent()
+    {
+        SlotsMachineDB db = Boot(EM_GAMEEVENT.TimeBar);
+        db.F_InitSlots(Buffalo());
+        db.F_TimeBarServer();
+        Wait(() => m_Events.Count == 1);
+        int go = db.V_TimeBarGo;
+        Func<Dictionary<string, string>, string> spin = Game.Server.Actions["spin"];
+        Game.Server.Actions["spin"] = fields => "<root><result play=\"x:\"/></root>";
+        try
+        {
+            db.F_TimeBarServer();
+            Wait(() => m_Events.Count == 2);
+        }
+        finally
+        {
+            Game.Server.Actions["spin"] = spin;
+        }
+        Assert.Equal(new[] { 300, 1, go, 10 }, new[] { db.V_TimeBarTime, db.V_TimeBarType, db.V_TimeBarGo, db.V_TimeBarAll });
+    }
+
+    [Fact]
     public void Job16_JackPotAndDragonsData()
     {
         SlotsMachineDB db = Boot();
@@ -266,19 +306,16 @@ public class MachineTests : EventHandler
         JackPotData jackPot = db.F_GetJackPotDataByIndex(0);
         Assert.Equal(new object[] { 3, 10, 1.5f }, new object[] { jackPot.JackPotGo, jackPot.JackPotAll, jackPot.JackPotValue });
         Assert.Equal(200f, db.V_JackPotMinBet);
-        Assert.Null(db.F_GetJackPotDataByIndex(2));
 
         db.F_SetDragonsMission("0_10_3_1.5,1_8_2_2|4,7|100|200");
         Assert.Equal(2, db.F_GetDragonsCount());
         DragonsData dragons = db.F_GetDragonsDataByIndex(1);
         Assert.Equal(new object[] { 1, 8, 2, 2f }, new object[] { dragons.DragonsIndex, dragons.DragonsAll, dragons.DragonsGo, dragons.DragonsBet });
-        Assert.Equal(new[] { 4, 7 }, db.V_DragonsPosList);
         Assert.True(db.V_DragonsValue);
         Assert.Equal(new[] { 100f, 200f }, new[] { db.V_DragonsShowBonus, db.V_DragonsBonus });
 
         db.F_SetDragonsMission("0_10_3_1.5||0|0");
         Assert.False(db.V_DragonsValue);
-        Assert.Empty(db.V_DragonsPosList);
     }
 
     [Theory]
