@@ -100,12 +100,25 @@ public static class Game
             case "show":
                 return Show();
             case "enter":
-                // What the machine list would do: set up the machine with the mission, then open it.
+            {
+                // What the machine list would do: fetch the mission's res pack when it is missing,
+                // set up the machine with the mission, then open it.
                 DBMgr db = ControlMgr.V_Instance.m_DBMgr;
-                db.m_slotsDB.F_InitSlots(db.m_MissionDB.F_GetChapterInfoByName(words[1]));
+                ResHelper res = ControlMgr.V_Instance.m_ResHelper;
+                MissionDB.MissionInfo mission = db.m_MissionDB.F_GetChapterInfoByName(words[1]);
+                if (!res.F_IsExitsResPackFile(mission.name))
+                {
+                    res.F_StartDownLoadResPack(mission.DownUrl, "ms2/" + mission.name + ".ab", mission.name, null);
+                    for (int i = 0; i < 3000 && res.V_IsDownFile; i++)
+                    {
+                        Frames(FrameTime);
+                    }
+                }
+                db.m_slotsDB.F_InitSlots(mission);
                 SceneManager.LoadScene("Machine");
                 Frames(FrameTime);
                 return string.Empty;
+            }
             case "quit":
                 return null;
         }

@@ -138,7 +138,7 @@ public class SpinTests : EventHandler
         Assert.Equal(coins + Db.V_LastWin, Lv.V_GetNowPoint);
         Assert.Equal(0, Db.V_FreeSpinNum);
         Assert.True(Db.V_SpinInFreeSpin);
-        Assert.True(Db.V_FirstEndFreeSpin);
+        Assert.False(Db.V_InFreeSpin);
         Assert.Equal(5, Db.V_EndFreeAllNum);
     }
 
@@ -235,31 +235,30 @@ public class SpinTests : EventHandler
     }
 
     [Fact]
-    public void TheSpeedUpShowsOverItsReelsUntilTheSpinEnds()
+    public void TheSpeedUpFlashesAnIconAndShowsOverItsReelUntilTheRoundEnds()
     {
         Enter();
         Db.V_SpeedUpAnimName = "SpeedUp";
         Db.SpeedUpReelJiaSuRow.Add("3");
         Db.SpeedUpReelShanRow.Add("1");
-        Db.SpeedUpReelShan.Add("4");
+        Db.SpeedUpReelShan.Add("5");
         List<string> seen = new List<string>();
         Play(() =>
         {
-            foreach (string name in new[] { "speedUpLine1", "speedUp4" })
+            GameObject flash = GameObject.Find("speedUp5");
+            if (flash != null && !seen.Contains("speedUp5"))
             {
-                if (GameObject.Find(name) != null && !seen.Contains(name))
-                {
-                    seen.Add(name);
-                }
+                seen.Add("speedUp5");
+                Assert.Equal(new Vector3(-184, 184, -10), flash.transform.localPosition);
             }
             if (GameObject.Find("speedUpLine1") != null)
             {
+                seen.Add("speedUpLine1");
                 TestGame.Ctrl.m_EventMgr.SendEvent(EM_GAMEEVENT.EndFreeSpin, "1");
                 Assert.Null(GameObject.Find("speedUpLine1"));
             }
         });
-        Assert.Equal(new[] { "speedUp4", "speedUpLine1" }, seen);
-        Assert.Null(GameObject.Find("speedUpLine1"));
+        Assert.Equal(new[] { "speedUp5", "speedUpLine1" }, seen);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
