@@ -35,6 +35,7 @@ public static class MachineScene
         slots.SpeedSoundDelayDef = AudioClip.Create("SpeedSoundDelayDef", 44100, 1, 44100, false);
         slots.SpeedSoundStopDef = AudioClip.Create("SpeedSoundStopDef", 44100, 1, 44100, false);
         slots.SpeedSoundStopDefB = AudioClip.Create("SpeedSoundStopDefB", 44100, 1, 44100, false);
+        BuffaloEffect.Build(slotsObj);
 
         new GameObject("GameConsole").AddComponent<GameConsole_pre>().SlotsObj = slots;
 

@@ -143,6 +143,28 @@ public class SpinTests : EventHandler
     }
 
     [Fact]
+    public void AtSpinEndTheRoundsEndAndAMultiplierOpenTheirPopUpsOnce()
+    {
+        Enter(mission => { mission.FreeTime = 1; mission.FreeAll = 5; });
+        Func<Dictionary<string, string>, string> spin = Game.Server.Actions["spin"];
+        try
+        {
+            Game.Server.Actions["spin"] = f => System.Text.RegularExpressions.Regex.Replace(spin(f), "mult=\"\\d+\"", "mult=\"5\"");
+            Play();
+            Assert.NotNull(GameObject.Find("FreeSpinEnd"));
+            Assert.Equal("FreeBet", TestGame.Ctrl.m_AlertMgr.V_TopAlert.name);
+            TestGame.Run("click FreeBet OnClickClose", "click FreeSpinEnd OnClickBack");
+            Game.Server.Actions["spin"] = f => System.Text.RegularExpressions.Regex.Replace(spin(f), "mult=\"\\d+\"", "mult=\"0\"");
+            Play();
+            Assert.False(TestGame.Ctrl.m_AlertMgr.F_IsHasAlert());
+        }
+        finally
+        {
+            Game.Server.Actions["spin"] = spin;
+        }
+    }
+
+    [Fact]
     public void ShortOfCoinsTheReelsStayAndTheSpinEnds()
     {
         Enter();
