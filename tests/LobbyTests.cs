@@ -16,15 +16,6 @@ using Xunit;
 /// </summary>
 public class LobbyTests : IDisposable
 {
-    /// <summary>
-    /// On a two-core machine the frame loop's thread and the HTTP work share a thread pool of two,
-    /// and a reply can wait half a second for a new thread: more threads keep the waits short.
-    /// </summary>
-    static LobbyTests()
-    {
-        ThreadPool.SetMinThreads(16, 16);
-    }
-
     static readonly string[] NoPopUps = { "user isNew=0", "daybonus", "collect", "firstbuy", "activity", "quest", "interstitial" };
 
     public void Dispose()

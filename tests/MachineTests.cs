@@ -13,7 +13,7 @@ public class MachineTests : EventHandler
 {
     private readonly List<string> m_Events = new List<string>();
 
-    public void HandleEventMsg(EM_GAMEEVENT eventId, string parameter1, string parameter2)
+    void EventHandler.HandleEventMsg(EM_GAMEEVENT eventId, string parameter1, string parameter2)
     {
         m_Events.Add(eventId.ToString());
     }

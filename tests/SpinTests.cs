@@ -45,7 +45,12 @@ public class SpinTests : EventHandler
         {
             setup(mission);
         }
-        TestGame.Run("enter Buffalo", "wait 1");
+        TestGame.Run("enter Buffalo");
+        for (int i = 0; i < 300 && GameObject.Find("GameConsole") == null; i++)
+        {
+            Game.Frames(Game.FrameTime);
+        }
+        TestGame.Run("wait 1");
         Lv.F_ChangePlayerPoint(1000000);
         foreach (EM_GAMEEVENT e in new[] { EM_GAMEEVENT.slotsResultOk, EM_GAMEEVENT.SpinEnd, EM_GAMEEVENT.IconStopChangeClone, EM_GAMEEVENT.TimeBar })
         {

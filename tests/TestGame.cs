@@ -15,6 +15,8 @@ public static class TestGame
     /// </summary>
     public static void Boot()
     {
+        // On a two-core machine a server reply can wait half a second for a pool thread.
+        System.Threading.ThreadPool.SetMinThreads(16, 16);
         string path = Path.Combine(Path.GetTempPath(), "slots-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("SLOTS_PERSISTENT_PATH", path);
         Game.Boot();
