@@ -2,31 +2,26 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Opens and closes the alert windows. Each style's view is the prefab under Resources
-/// "Alert/STYLE"; a style with no view opens a blank placeholder named after it.
+/// Opens and closes the alert windows, each over a backdrop. Each style's view is the prefab under
+/// Resources "Alert/STYLE"; a style with no view opens a blank placeholder named after it.
 /// </summary>
 public class AlertMgr : EventHandler
 {
     private class AlertInfo
     {
         public GameObject view;
+        public UIWidget back;
         public GameObject callbackObj;
         public string callbackFun;
     }
 
     private ControlMgr m_ControlMgr;
     private List<AlertInfo> m_Alerts = new List<AlertInfo>();
-    private float m_BackAlpha = 1f;
 
     public AlertMgr(ControlMgr controlMgr)
     {
         m_ControlMgr = controlMgr;
         m_ControlMgr.m_EventMgr.F_RegisterEvent(EM_GAMEEVENT.EscCloseAlert, this);
-    }
-
-    public float V_BackAlpha
-    {
-        get { return m_BackAlpha; }
     }
 
     public GameObject V_TopAlert
@@ -39,8 +34,9 @@ public class AlertMgr : EventHandler
         GameObject prefab = Resources.Load("Alert/" + style.ToString()) as GameObject;
         GameObject view = prefab != null ? Object.Instantiate(prefab) : new GameObject();
         view.name = style.ToString();
-        m_BackAlpha = 1f;
-        m_Alerts.Add(new AlertInfo { view = view, callbackObj = callbackObj, callbackFun = callbackFun });
+        GameObject back = new GameObject("AlertBack");
+        back.transform.parent = view.transform;
+        m_Alerts.Add(new AlertInfo { view = view, back = back.AddComponent<UISprite>(), callbackObj = callbackObj, callbackFun = callbackFun });
         foreach (MonoBehaviour comp in view.GetComponents<MonoBehaviour>())
         {
             if (comp is AlertHandler)
@@ -58,7 +54,10 @@ public class AlertMgr : EventHandler
 
     public void F_SetAlertBackAlpha(float alpha)
     {
-        m_BackAlpha = alpha;
+        if (F_IsHasAlert())
+        {
+            m_Alerts[m_Alerts.Count - 1].back.alpha = alpha;
+        }
     }
 
     public void F_SetAlertRetVal(EM_AlertRetVal retVal, string parameter)
