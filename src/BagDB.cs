@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
@@ -24,11 +23,9 @@ public class BagDB : DataBase
 
     private void Bag_CallBack(string xml)
     {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        XmlNode node = doc.SelectSingleNode("root/bag");
-        V_BagBonusList = new List<string>(node.Attributes["bonus"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
-        V_StartGameBagList = new List<string>(node.Attributes["start"].Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
+        XmlNode node = Node(xml, "bag");
+        V_BagBonusList = List(node.Attributes["bonus"].Value);
+        V_StartGameBagList = List(node.Attributes["start"].Value);
         V_StartGameBagNum = V_StartGameBagList.Count;
     }
 
@@ -42,9 +39,7 @@ public class BagDB : DataBase
 
     private void Gift_CallBack(string xml)
     {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        bool ok = doc.SelectSingleNode("root/gift").Attributes["ok"].Value == "1";
+        bool ok = Node(xml, "gift").Attributes["ok"].Value == "1";
         m_ControlMgr.m_EventMgr.SendEvent(ok ? EM_GAMEEVENT.GetBagOK : EM_GAMEEVENT.GetBagNotOK, null);
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Xml;
 
 /// <summary>
 /// Facebook friend invitations.
@@ -15,8 +14,6 @@ public class FriendGiftDB : DataBase
 
     private void Friend_CallBack(string xml)
     {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        V_IsFBFriendInvited = doc.SelectSingleNode("root/friend").Attributes["invited"].Value == "1";
+        V_IsFBFriendInvited = Node(xml, "friend").Attributes["invited"].Value == "1";
     }
 }

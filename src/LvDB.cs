@@ -131,29 +131,6 @@ public class LvDB : DataBase
         HasFirstNoOffersYesAD = Attr(node, "firstNoOffersAd", "0") == "1";
     }
 
-    private static XmlNode Node(string xml, string name)
-    {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        return doc.SelectSingleNode("root/" + name);
-    }
-
-    private static string Attr(XmlNode node, string name, string empty)
-    {
-        return node == null || node.Attributes[name] == null ? empty : node.Attributes[name].Value;
-    }
-
-    private static string Text(string xml, string name)
-    {
-        XmlNode node = Node(xml, name);
-        return node == null ? string.Empty : node.InnerText;
-    }
-
-    private static List<string> List(string text)
-    {
-        return new List<string>(text.Split(',', StringSplitOptions.RemoveEmptyEntries));
-    }
-
     /// <summary>
     /// Steps from the bet in use to the next or previous bet the level allows, wrapping around.
     /// </summary>

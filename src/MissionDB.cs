@@ -138,18 +138,6 @@ public class MissionDB : DataBase
         m_ControlMgr.m_PhoneHelper.HasMissionInfo = true;
     }
 
-    private static XmlNode Node(string xml, string name)
-    {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        return doc.SelectSingleNode("root/" + name);
-    }
-
-    private static List<string> List(string text)
-    {
-        return new List<string>(text.Split(',', StringSplitOptions.RemoveEmptyEntries));
-    }
-
     private static Dictionary<int, List<int>> Dict(string text)
     {
         Dictionary<int, List<int>> dict = new Dictionary<int, List<int>>();

@@ -20,9 +20,7 @@ public class RaceDB : DataBase
 
     public void RaceReward_CallBack(string xml)
     {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        XmlNode node = doc.SelectSingleNode("root/race");
+        XmlNode node = Node(xml, "race");
         m_RankBonus = node == null ? 0 : long.Parse(node.Attributes["bonus"].Value);
         V_GetRaceEndInfo = node == null || node.Attributes["end"].Value == string.Empty ? null : node.Attributes["end"].Value;
         m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.ScenceViewRace, null);

@@ -206,18 +206,6 @@ public class SettingDB : DataBase
         m_PreferentialInfo = node == null ? string.Empty : node.InnerText;
     }
 
-    private static XmlNode Node(string xml, string name)
-    {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        return doc.SelectSingleNode("root/" + name);
-    }
-
-    private static string Attr(XmlNode node, string name, string empty)
-    {
-        return node == null || node.Attributes[name] == null ? empty : node.Attributes[name].Value;
-    }
-
     /// <summary>
     /// A pending purchase is kept in PlayerPrefs "LastPurchase" as "type|value1|...|value4".
     /// </summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Xml;
 
 /// <summary>
 /// The shop and the purchase checks.
@@ -35,9 +34,7 @@ public class ShopDB : DataBase
 
     private void Shop_CallBack(string xml)
     {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        V_BuyEffect = doc.SelectSingleNode("root/shop").Attributes["buyEffect"].Value;
+        V_BuyEffect = Node(xml, "shop").Attributes["buyEffect"].Value;
     }
 
     /// <summary>

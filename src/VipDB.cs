@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Xml;
 
 /// <summary>
 /// The player's VIP level.
@@ -20,9 +19,7 @@ public class VipDB : DataBase
 
     private void VipInfo_CallBack(string xml)
     {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        V_VipInfo.VipLevel = int.Parse(doc.SelectSingleNode("root/vip").Attributes["level"].Value);
+        V_VipInfo.VipLevel = int.Parse(Node(xml, "vip").Attributes["level"].Value);
         m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.VipInfoOk, null);
     }
 }
