@@ -95,6 +95,7 @@ public class LvDB : DataBase
         InformationFBID = Attr(node, "fbid", "0");
         V_PigInfo.PigRate = Attr(node, "pig", "0");
         m_Ctrls = List(Attr(node, "ctrls", string.Empty));
+        m_ControlMgr.m_PhoneHelper.m_Theme = int.Parse(Attr(node, "theme", "0"));
     }
 
     public void QuestInfoAll_CallBack(string xml)

@@ -98,13 +98,18 @@ public class PhoneHelper
         m_ControlMgr.m_FbHelper.FB_GetUserNickNameAndFriend(json => Debug.Log("[phone] GetFBInfo " + json));
     }
 
+    /// <summary>
+    /// The time since GetTimingTrackLoadingStart, in milliseconds, tracked once.
+    /// </summary>
     public void GetTimingTrackLoading()
     {
-        Debug.Log("[phone] GetTimingTrackLoading");
+        Debug.Log("[phone] GetTimingTrackLoading " + (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - m_StartTimeLoading));
+        m_StartTimeLoading = 0L;
     }
 
     public void GetTimingTrackLoadingStart()
     {
+        m_StartTimeLoading = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         Debug.Log("[phone] GetTimingTrackLoadingStart");
     }
 

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Plays music and sound effects, each on an AudioSource of its own.
+/// Plays music and sound effects, each on an AudioSource of its own, on an object of the scene
+/// that plays it, so that it ends with that scene.
 /// </summary>
 public class SoundMgr
 {
@@ -17,7 +18,7 @@ public class SoundMgr
     public AudioSource F_PlayNewAudioClip(AudioClip clip, bool loop)
     {
         m_Sources.RemoveAll(s => s == null || !s.isPlaying);
-        AudioSource source = m_ControlMgr.gameObject.AddComponent<AudioSource>();
+        AudioSource source = new GameObject("AudioSource").AddComponent<AudioSource>();
         source.clip = clip;
         source.loop = loop;
         source.Play();

@@ -81,9 +81,8 @@ public class LobbyTests : IDisposable
     [Fact]
     public void NewPlayerSyncsAndClosesEachPopUpToOpenTheNext()
     {
-        Data();
+        Data("user theme=1");
         TestGame.Boot();
-        TestGame.Ctrl.m_PhoneHelper.m_Theme = 1;
         TestGame.Run("click UserLoginMgr OnClickGuestLogin", "wait 10", "key Escape", "wait 5", "wait 3");
         ScenceView view = View;
         Assert.False(view.CheckMisInfoBg.activeSelf);
@@ -280,6 +279,34 @@ public class LobbyTests : IDisposable
         {
             Assert.Same(Resources.Load("Icon/" + shown), texture);
         }
+    }
+
+    [Fact]
+    public void TheLoginMusicEndsWithItsSceneAndTheLobbysPlaysAlone()
+    {
+        Lobby(NoPopUps);
+        AudioSource[] playing = GameObject.AllObjects().SelectMany(o => o.GetComponents<AudioSource>()).Where(s => s.isPlaying).ToArray();
+        Assert.Same(View.BGSound[0], Assert.Single(playing).clip);
+    }
+
+    [Fact]
+    public void TheLobbyTracksTheTimeSinceTheLoginScreenOpenedOnce()
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Lobby(NoPopUps);
+            SceneManager.LoadScene("Scence");
+            TestGame.Run("wait 1");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        string[] tracked = log.ToString().Split('\n').Where(l => l.StartsWith("[phone] GetTimingTrackLoading ")).ToArray();
+        Assert.InRange(long.Parse(Assert.Single(tracked).Split(' ')[2]), 0, 60000);
     }
 
     [Fact]

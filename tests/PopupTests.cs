@@ -42,7 +42,7 @@ public class PopupTests
 
     private static AudioSource Playing(string clip)
     {
-        return TestGame.Ctrl.GetComponents<AudioSource>().FirstOrDefault(s => s.clip != null && s.clip.name == clip && s.isPlaying);
+        return GameObject.AllObjects().SelectMany(o => o.GetComponents<AudioSource>()).FirstOrDefault(s => s.clip != null && s.clip.name == clip && s.isPlaying);
     }
 
     private static SlotsMachineDB OpenFreeSpinEnd(string bg)
