@@ -111,7 +111,7 @@ public static class Game
                 DBMgr db = ControlMgr.V_Instance.m_DBMgr;
                 ResHelper res = ControlMgr.V_Instance.m_ResHelper;
                 MissionDB.MissionInfo mission = db.m_MissionDB.F_GetChapterInfoByName(words[1]);
-                if (!res.F_IsExitsResPackFile(mission.name))
+                if (mission != null && !res.F_IsExitsResPackFile(mission.name))
                 {
                     res.F_StartDownLoadResPack(mission.DownUrl, "ms2/" + mission.name + ".ab", mission.name, null);
                     for (int i = 0; i < 3000 && res.V_IsDownFile; i++)

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The machine's spin console: a tap on the spin button spins the reels.
+/// The machine's spin console: a tap on the spin button spins the reels, a tap
+/// during a spin stops them.
 /// </summary>
 public class GameConsole_pre : ViewBase, EventHandler
 {
@@ -24,8 +25,14 @@ public class GameConsole_pre : ViewBase, EventHandler
     {
         bool isTap = m_IsPress;
         m_IsPress = false;
-        if (!isTap || m_IsSpin)
+        if (!isTap)
         {
+            return;
+        }
+        // A tap during a spin lands the reels still running; it posts no second spin.
+        if (m_IsSpin)
+        {
+            m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.SpinStop, null, null);
             return;
         }
         m_IsSpin = true;

@@ -133,18 +133,28 @@ public class LvDB : DataBase
     }
 
     /// <summary>
-    /// Steps from the bet in use to the next or previous bet the level allows, wrapping around.
+    /// Steps from the machine's bet in use to the next bet above or below it that the level
+    /// allows, wrapping around.
     /// </summary>
     public long F_ChangeBet(bool isAdd)
     {
+        long bet = m_ControlMgr.m_DBMgr.m_slotsDB.m_selMult;
         int max = CanUseMaxIndex();
-        int i = max;
-        while (i > 0 && m_BetList[i] > m_PlayUseBet)
-            i--;
+        int i = isAdd ? 0 : max;
         if (isAdd)
-            i = i >= max ? 0 : i + 1;
+        {
+            while (i <= max && m_BetList[i] <= bet)
+                i++;
+            if (i > max)
+                i = 0;
+        }
         else
-            i = i <= 0 ? max : i - 1;
+        {
+            while (i >= 0 && m_BetList[i] >= bet)
+                i--;
+            if (i < 0)
+                i = max;
+        }
         F_SetPlayUseBet(m_BetList[i]);
         return m_BetList[i];
     }

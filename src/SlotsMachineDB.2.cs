@@ -659,7 +659,9 @@ public partial class SlotsMachineDB : DataBase {
 	}
 	/// <summary>
 	/// The reply's result holds win ("ruleId_icons_bonus" joined by '|'), spe ("line,icon,cells"
-	/// joined by '|', cells joined by '_'), free (free spins won), mult (0 for none) and play.
+	/// joined by '|', cells joined by '_'), free (free spins won), mult (0 for none), play, and
+	/// this spin's respin (-1 for none), clone ("reel:icon" joined by ','), shan (the cells that
+	/// flash as their reel lands) and big (the middle big icons).
 	/// </summary>
 	private void Spin_CallBack(string xml)
 	{
@@ -667,6 +669,14 @@ public partial class SlotsMachineDB : DataBase {
 		m_xmlDoc.LoadXml(xml);
 		XmlNode Nodes = m_xmlDoc.SelectSingleNode("root/result");
 		InitSlotsLine();
+		m_RespinNum = int.Parse(ConfigValue(Nodes, "respin", "-1"));
+		m_ChangeIconList.Clear();
+		foreach (string clone in ConfigList(Nodes, "clone")) {
+			string[] cloneArr = clone.Split(':');
+			m_ChangeIconList[int.Parse(cloneArr[0])] = int.Parse(cloneArr[1]);
+		}
+		SpeedUpReelShan = ConfigList(Nodes, "shan");
+		m_MiddleBigIconList = ConfigList(Nodes, "big");
 		m_winLine.Clear();
 		m_winPoint.Clear();
 		m_winNum.Clear();

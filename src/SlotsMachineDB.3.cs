@@ -876,7 +876,6 @@ public partial class SlotsMachineDB : DataBase
         V_SpeedScattarNum = ConfigValue(node, "SpeedScattarNum", "0");
         V_NoBonusSpeed = ConfigValue(node, "NoBonusSpeed", string.Empty);
         V_FreeNotLongIcon = ConfigValue(node, "FreeNotLongIcon", string.Empty);
-        SpeedUpReelShan = ConfigList(node, "SpeedUpReelShan");
         SpeedUpReelShanRow = ConfigList(node, "SpeedUpReelShanRow");
         SpeedUpReelJiaSuRow = ConfigList(node, "SpeedUpReelJiaSuRow");
         m_MiddleBigIcon = ConfigValue(node, "MiddleBigIcon", string.Empty);

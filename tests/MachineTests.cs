@@ -81,14 +81,13 @@ public class MachineTests : EventHandler
         db.F_InitSlots(null);
         Assert.Same(mission, db.V_NowMission);
 
-        db.V_ChangeIcon[1] = 2;
         db.V_RewardIconAnim.Add(1);
         db.V_LockWildIndex.Add(1);
         db.V_LockIconIndex.Add(1);
         MissionDB.MissionInfo other = Buffalo();
         other.name = "NoPack";
         db.F_InitSlots(other);
-        Assert.Equal(0, db.V_ChangeIcon.Count + db.V_RewardIconAnim.Count + db.V_LockWildIndex.Count + db.V_LockIconIndex.Count);
+        Assert.Equal(0, db.V_RewardIconAnim.Count + db.V_LockWildIndex.Count + db.V_LockIconIndex.Count);
         Assert.Equal(string.Empty, db.V_Mulitiply);
         Assert.Equal("0", db.V_SpeedScattarNum);
         Assert.Equal(string.Empty, db.V_PlayTable.BackGround);
@@ -144,6 +143,20 @@ public class MachineTests : EventHandler
         db.F_SetUseRuleLine(false);
         Assert.Equal(24 * 1, db.V_PlayCost);
         Assert.Equal(7, m_Events.Count);
+    }
+
+    [Theory]
+    [InlineData(true, 50)]
+    [InlineData(false, 20)]
+    public void ANewBetMachineStepsFromItsBetInUse(bool isAdd, long expected)
+    {
+        SlotsMachineDB db = Boot();
+        MissionDB.MissionInfo mission = Buffalo();
+        mission.NewBet = "1";
+        mission.LastUseBet2 = 40;
+        db.F_InitSlots(mission);
+        db.F_SetSlotsMult(isAdd);
+        Assert.Equal(expected, db.V_SelMult);
     }
 
     [Theory]

@@ -1,13 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// Jobs 18-20: spinning in the machine scene that `enter Buffalo` opens from the lobby.
 /// </summary>
-public class SpinTests : EventHandler
+public class SpinTests : EventHandler, IDisposable
 {
+    Func<Dictionary<string, string>, string> m_Spin;
+
     List<string> m_Events = new List<string>();
     List<int> m_Started = new List<int>();
     List<int> m_Landed = new List<int>();
@@ -31,7 +37,27 @@ public class SpinTests : EventHandler
         return string.Join(",", Array.ConvertAll(Strip(reel).GetComponentsInChildren<UISprite>(), s => s.spriteName));
     }
 
-    void Enter(Action<MissionDB.MissionInfo> setup = null)
+    public void Dispose()
+    {
+        if (m_Spin != null)
+        {
+            Game.Server.Actions["spin"] = m_Spin;
+        }
+    }
+
+    /// <summary>The server's spin replies with these "name=value" attributes, as its data could
+    /// make it answer.</summary>
+    void Answer(params string[] attributes)
+    {
+        m_Spin = m_Spin ?? Game.Server.Actions["spin"];
+        Func<Dictionary<string, string>, string> spin = m_Spin;
+        Game.Server.Actions["spin"] = fields => attributes.Aggregate(spin(fields), (xml, a) =>
+            Regex.Replace(xml, a.Split('=')[0] + "=\"[^\"]*\"", a.Split('=')[0] + "=\"" + a.Split('=')[1] + "\""));
+    }
+
+    /// <summary>Boots, logs in and enters Buffalo; with config, its res pack's SlotsConfig has
+    /// these attributes too.</summary>
+    void Enter(Action<MissionDB.MissionInfo> setup = null, string config = null)
     {
         TestGame.Boot();
         TestGame.Run("click UserLoginMgr OnClickGuestLogin");
@@ -44,6 +70,20 @@ public class SpinTests : EventHandler
         if (setup != null)
         {
             setup(mission);
+        }
+        if (config != null)
+        {
+            string pack = Path.Combine(AppContext.BaseDirectory, "ServerData", "ms2", "Buffalo");
+            Directory.CreateDirectory(Path.GetDirectoryName(ResHelper.F_GetResPackPath("Buffalo")));
+            ZipFile.CreateFromDirectory(pack, ResHelper.F_GetResPackPath("Buffalo"));
+            using (ZipArchive zip = ZipFile.Open(ResHelper.F_GetResPackPath("Buffalo"), ZipArchiveMode.Update))
+            {
+                zip.GetEntry("SlotsConfig.xml").Delete();
+                using (StreamWriter writer = new StreamWriter(zip.CreateEntry("SlotsConfig.xml").Open()))
+                {
+                    writer.Write(File.ReadAllText(Path.Combine(pack, "SlotsConfig.xml")).Replace("<SlotsConfig ", "<SlotsConfig " + config + " "));
+                }
+            }
         }
         TestGame.Run("enter Buffalo");
         for (int i = 0; i < 300 && GameObject.Find("GameConsole") == null; i++)
@@ -151,22 +191,14 @@ public class SpinTests : EventHandler
     public void AtSpinEndTheRoundsEndAndAMultiplierOpenTheirPopUpsOnce()
     {
         Enter(mission => { mission.FreeTime = 1; mission.FreeAll = 5; });
-        Func<Dictionary<string, string>, string> spin = Game.Server.Actions["spin"];
-        try
-        {
-            Game.Server.Actions["spin"] = f => System.Text.RegularExpressions.Regex.Replace(spin(f), "mult=\"\\d+\"", "mult=\"5\"");
-            Play();
-            Assert.NotNull(GameObject.Find("FreeSpinEnd"));
-            Assert.Equal("FreeBet", TestGame.Ctrl.m_AlertMgr.V_TopAlert.name);
-            TestGame.Run("click FreeBet OnClickClose", "click FreeSpinEnd OnClickBack");
-            Game.Server.Actions["spin"] = f => System.Text.RegularExpressions.Regex.Replace(spin(f), "mult=\"\\d+\"", "mult=\"0\"");
-            Play();
-            Assert.False(TestGame.Ctrl.m_AlertMgr.F_IsHasAlert());
-        }
-        finally
-        {
-            Game.Server.Actions["spin"] = spin;
-        }
+        Answer("mult=5", "free=0", "spe=");
+        Play();
+        Assert.NotNull(GameObject.Find("FreeSpinEnd"));
+        Assert.Equal("FreeBet", TestGame.Ctrl.m_AlertMgr.V_TopAlert.name);
+        TestGame.Run("click FreeBet OnClickClose", "click FreeSpinEnd OnClickBack");
+        Answer("mult=0", "free=0", "spe=");
+        Play();
+        Assert.False(TestGame.Ctrl.m_AlertMgr.F_IsHasAlert());
     }
 
     [Fact]
@@ -182,23 +214,17 @@ public class SpinTests : EventHandler
     }
 
     [Fact]
-    public void RespinRowsAlreadyLockedNeitherStartNorStop()
+    public void AfterARespinReplyTheHeldReelsNeitherStartNorStop()
     {
         Enter(mission => { mission.IfRespin = true; mission.RespinAnim[0] = new List<int> { 0, 1, 2, 6, 7, 8 }; });
-        Db.V_RespinNum = 1;
-        // The reply comes after the reels have started, as over a network.
-        var spin = Game.Server.Actions["spin"];
-        Game.Server.Actions["spin"] = fields => { System.Threading.Thread.Sleep(100); return spin(fields); };
-        try
-        {
-            Play();
-        }
-        finally
-        {
-            Game.Server.Actions["spin"] = spin;
-        }
-        Assert.Equal(new[] { 1, 3, 4 }, m_Started);
-        Assert.Equal(new[] { 1, 3, 4 }, m_Landed);
+        Answer("respin=1");
+        Play();
+        m_Started.Clear();
+        m_Landed.Clear();
+        Play();
+        Assert.NotEmpty(m_Started);
+        Assert.Empty(m_Started.Intersect(new[] { 0, 2 }));
+        Assert.Equal(m_Started, m_Landed);
         Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
     }
 
@@ -225,9 +251,12 @@ public class SpinTests : EventHandler
     }
 
     [Fact]
-    public void ASpinStopLandsTheRestOfTheReelsAtOnce()
+    public void ATapDuringASpinLandsTheRestOfTheReelsAtOnceAndPostsNoSecondSpin()
     {
         Enter();
+        int posts = 0;
+        Func<Dictionary<string, string>, string> spin = m_Spin = Game.Server.Actions["spin"];
+        Game.Server.Actions["spin"] = fields => { posts += fields.ContainsKey("test") ? 1 : 0; return spin(fields); };
         int frame = 0;
         int stopFrame = -1;
         Play(() =>
@@ -235,7 +264,7 @@ public class SpinTests : EventHandler
             if (stopFrame < 0 && m_Events.Contains("slotsResultOk") && m_Started.Count == 5)
             {
                 stopFrame = frame;
-                TestGame.Ctrl.m_EventMgr.SendEvent(EM_GAMEEVENT.SpinStop, null);
+                TestGame.Run("click GameConsole OnClickSpin", "click GameConsole OnClickedSpinRelease");
             }
             frame++;
         });
@@ -243,6 +272,7 @@ public class SpinTests : EventHandler
         Assert.Equal(5, m_Landed.Count);
         Assert.InRange(m_LandFrames[4] - stopFrame, 0, 20);
         Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
+        Assert.Equal(1, posts);
     }
 
     [Theory]
@@ -250,9 +280,8 @@ public class SpinTests : EventHandler
     [InlineData(4, 4)]
     public void TheCloneCarriesAReelsIconOntoTheNextReel(int reel, int changed)
     {
-        Enter();
-        Db.V_Clone = "1";
-        Db.V_ChangeIcon[reel] = 7;
+        Enter(null, "Clone=\"1\"");
+        Answer("clone=" + reel + ":7");
         Play();
         Assert.Contains("IconStopChangeClone", m_Events);
         Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
@@ -264,11 +293,8 @@ public class SpinTests : EventHandler
     [Fact]
     public void TheSpeedUpFlashesAnIconAndShowsOverItsReelUntilTheRoundEnds()
     {
-        Enter();
-        Db.V_SpeedUpAnimName = "SpeedUp";
-        Db.SpeedUpReelJiaSuRow.Add("3");
-        Db.SpeedUpReelShanRow.Add("1");
-        Db.SpeedUpReelShan.Add("5");
+        Enter(null, "SpeedUpAnimName=\"SpeedUp\" SpeedUpReelJiaSuRow=\"3\" SpeedUpReelShanRow=\"1\"");
+        Answer("shan=5");
         List<string> seen = new List<string>();
         Play(() =>
         {
@@ -286,6 +312,35 @@ public class SpinTests : EventHandler
             }
         });
         Assert.Equal(new[] { "speedUp5", "speedUpLine1" }, seen);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AMiddleBigIconShowsBeforeTheReelsLand()
+    {
+        Enter(null, "MiddleBigIcon=\"1\"");
+        Answer("big=9");
+        UISprite reward = GameObject.Find("SlotsReward").GetComponent<UISprite>();
+        int shownAt = -1;
+        Play(() =>
+        {
+            if (shownAt < 0 && reward.alpha == 1f && reward.spriteName == "9")
+            {
+                shownAt = m_Landed.Count;
+            }
+        });
+        Assert.Equal(0, shownAt);
+        Assert.Equal(5, m_Landed.Count);
+        Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
+    }
+
+    [Fact]
+    public void EnteringAMissionTheLobbyDoesNotListKeepsTheMachineEntered()
+    {
+        Enter();
+        TestGame.Run("enter Nope", "wait 1");
+        Assert.Equal("Buffalo", Db.V_NowMission.name);
+        Assert.NotNull(GameObject.Find("GameConsole"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

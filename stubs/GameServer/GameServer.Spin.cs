@@ -14,6 +14,7 @@ namespace GameServerStub
 
         private readonly Random m_SpinRandom = new Random();
         private readonly Dictionary<string, int> m_TimeBarGo = new Dictionary<string, int>();
+        private readonly Dictionary<string, int> m_RespinsLeft = new Dictionary<string, int>();
 
         /// <summary>spin (line, bet, sid, aid, task, test) -> &lt;root&gt;&lt;result .../&gt;&lt;/root&gt;.
         /// win: "ruleId_icons_bonus" joined by '|', one per winning line in play (icons on the line
@@ -21,7 +22,11 @@ namespace GameServerStub
         /// spins (cells joined by '_', the line numbered after the lines in play); free: free spins
         /// won; mult: the multiplier (0 for none); play: the time bar "x:time_type_go_all", where go
         /// counts the player's spins. With task only the time bar is answered. test forces a win of
-        /// that icon on line 1 (5 on the line; the scatter instead wins the free spins).</summary>
+        /// that icon on line 1 (5 on the line; the scatter instead wins the free spins).
+        /// On a machine whose SlotsConfig (ms2/NAME/SlotsConfig.xml) or mission allows them:
+        /// respin: 2 when a respin round starts, 1 while it goes on, -1 for none or its last spin;
+        /// clone: "reel:icon" (SlotsConfig Clone); big: a middle big icon (MiddleBigIcon); shan:
+        /// the scatters' cells, which flash as their reel lands (SpeedUpReelShanRow).</summary>
         [ServerAction("spin")]
         private string Spin(Dictionary<string, string> fields)
         {
@@ -38,6 +43,7 @@ namespace GameServerStub
                     go = (go + 1) % (int.Parse(bar[2]) + 1);
                     m_TimeBarGo[aid] = go;
                     AddSpinResult(result, data, fields);
+                    AddSpinEffects(result, data, fields);
                 }
                 result.SetAttributeValue("play", "x:" + bar[0] + "_" + bar[1] + "_" + go + "_" + bar[2]);
             }
@@ -95,6 +101,56 @@ namespace GameServerStub
             result.SetAttributeValue("spe", spe);
             result.SetAttributeValue("free", free);
             result.SetAttributeValue("mult", mult);
+        }
+
+        /// <summary>The respin, clone, middle big icon and flash cells, each as the machine's
+        /// config or mission allows and spin.txt's chances say.</summary>
+        private void AddSpinEffects(XElement result, string[] data, Dictionary<string, string> fields)
+        {
+            string sid = Field(fields, "sid");
+            XElement mission = null;
+            foreach (XElement m in LobbyData().Descendants("mission"))
+            {
+                if ((string)m.Attribute("Id") == sid)
+                {
+                    mission = m;
+                }
+            }
+            string configFile = mission == null ? null : DataPath(Path.Combine("ms2", (string)mission.Attribute("name"), "SlotsConfig.xml"));
+            XElement config = configFile != null && File.Exists(configFile) ? XElement.Load(configFile).Element("SlotsConfig") : null;
+            Func<string, bool> allows = name => config != null && !string.IsNullOrEmpty((string)config.Attribute(name));
+            string[] respin = data[8].Split(',');
+            string key = Field(fields, "aid") + "_" + sid;
+            int left;
+            m_RespinsLeft.TryGetValue(key, out left);
+            int respinNum = -1;
+            if (left > 0)
+            {
+                left--;
+                respinNum = left > 0 ? 1 : -1;
+            }
+            else if ((allows("Respin") || (mission != null && (string)mission.Attribute("IfRespin") == "1"))
+                && m_SpinRandom.Next(100) < int.Parse(respin[0]))
+            {
+                left = int.Parse(respin[1]);
+                respinNum = 2;
+            }
+            m_RespinsLeft[key] = left;
+            List<string> icons = new List<string>();
+            foreach (string pay in data[7].Split(' '))
+            {
+                icons.Add(pay.Split(':')[0]);
+            }
+            string clone = allows("Clone") && m_SpinRandom.Next(100) < int.Parse(data[9])
+                ? m_SpinRandom.Next(5) + ":" + icons[m_SpinRandom.Next(icons.Count)] : string.Empty;
+            string big = allows("MiddleBigIcon") && m_SpinRandom.Next(100) < int.Parse(data[10])
+                ? icons[m_SpinRandom.Next(icons.Count)] : string.Empty;
+            string spe = result.Attribute("spe").Value;
+            string shan = allows("SpeedUpReelShanRow") && spe != string.Empty ? spe.Split(',')[2].Replace('_', ',') : string.Empty;
+            result.SetAttributeValue("respin", respinNum);
+            result.SetAttributeValue("clone", clone);
+            result.SetAttributeValue("big", big);
+            result.SetAttributeValue("shan", shan);
         }
 
         private string[] SpinData(string sid)
