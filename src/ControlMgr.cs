@@ -25,7 +25,7 @@ public class ControlMgr : MonoBehaviour
         V_Instance = this;
         m_EventMgr = new EventMgr();
         m_AlertMgr = new AlertMgr(this);
-        m_SoundMgr = new SoundMgr(this);
+        m_SoundMgr = new SoundMgr();
         m_PhoneHelper = new PhoneHelper(this);
         m_FbHelper = new FaceBookHelper(this);
         m_WebHelper = new WebHelper(this);

@@ -189,7 +189,7 @@ public class LvDB : DataBase
     public long F_SetMaxBet()
     {
         F_SetPlayUseBet(F_GetCanUseMaxBet());
-        return m_PlayUseBet;
+        return F_GetCanUseMaxBet();
     }
 
     /// <summary>
@@ -197,14 +197,12 @@ public class LvDB : DataBase
     /// </summary>
     public void F_SetPlayUseBet(long bet)
     {
-        m_PlayUseBet = bet;
         UnityEngine.PlayerPrefs.SetFloat("MissionUseBet" + m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name, bet);
     }
 
     //bets per line, and the level each one opens at
     private static readonly long[] m_BetList = { 1, 2, 5, 10, 20, 50, 100, 200, 500, 1000 };
     private static readonly int[] m_BetLevels = { 0, 0, 0, 2, 4, 6, 10, 15, 20, 30 };
-    private long m_PlayUseBet;
 
     private int CanUseMaxIndex()
     {

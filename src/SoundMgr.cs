@@ -7,13 +7,7 @@ using UnityEngine;
 /// </summary>
 public class SoundMgr
 {
-    private ControlMgr m_ControlMgr;
     private List<AudioSource> m_Sources = new List<AudioSource>();
-
-    public SoundMgr(ControlMgr controlMgr)
-    {
-        m_ControlMgr = controlMgr;
-    }
 
     public AudioSource F_PlayNewAudioClip(AudioClip clip, bool loop)
     {

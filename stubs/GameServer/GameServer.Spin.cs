@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace GameServerStub
@@ -108,14 +109,7 @@ namespace GameServerStub
         private void AddSpinEffects(XElement result, string[] data, Dictionary<string, string> fields)
         {
             string sid = Field(fields, "sid");
-            XElement mission = null;
-            foreach (XElement m in LobbyData().Descendants("mission"))
-            {
-                if ((string)m.Attribute("Id") == sid)
-                {
-                    mission = m;
-                }
-            }
+            XElement mission = LobbyData().Descendants("mission").FirstOrDefault(m => (string)m.Attribute("Id") == sid);
             string configFile = mission == null ? null : DataPath(Path.Combine("ms2", (string)mission.Attribute("name"), "SlotsConfig.xml"));
             XElement config = configFile != null && File.Exists(configFile) ? XElement.Load(configFile).Element("SlotsConfig") : null;
             Func<string, bool> allows = name => config != null && !string.IsNullOrEmpty((string)config.Attribute(name));
@@ -136,15 +130,11 @@ namespace GameServerStub
                 respinNum = 2;
             }
             m_RespinsLeft[key] = left;
-            List<string> icons = new List<string>();
-            foreach (string pay in data[7].Split(' '))
-            {
-                icons.Add(pay.Split(':')[0]);
-            }
+            string[] icons = Array.ConvertAll(data[7].Split(' '), pay => pay.Split(':')[0]);
             string clone = allows("Clone") && m_SpinRandom.Next(100) < int.Parse(data[9])
-                ? m_SpinRandom.Next(5) + ":" + icons[m_SpinRandom.Next(icons.Count)] : string.Empty;
+                ? m_SpinRandom.Next(5) + ":" + icons[m_SpinRandom.Next(icons.Length)] : string.Empty;
             string big = allows("MiddleBigIcon") && m_SpinRandom.Next(100) < int.Parse(data[10])
-                ? icons[m_SpinRandom.Next(icons.Count)] : string.Empty;
+                ? icons[m_SpinRandom.Next(icons.Length)] : string.Empty;
             string spe = result.Attribute("spe").Value;
             string shan = allows("SpeedUpReelShanRow") && spe != string.Empty ? spe.Split(',')[2].Replace('_', ',') : string.Empty;
             result.SetAttributeValue("respin", respinNum);
