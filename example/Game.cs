@@ -107,7 +107,8 @@ public static class Game
             case "enter":
             {
                 // What the machine list would do: fetch the mission's res pack when it is missing,
-                // set up the machine with the mission, then open it.
+                // set up the machine with the mission, then open it; for a mission the lobby does
+                // not list, no machine opens.
                 DBMgr db = ControlMgr.V_Instance.m_DBMgr;
                 ResHelper res = ControlMgr.V_Instance.m_ResHelper;
                 MissionDB.MissionInfo mission = db.m_MissionDB.F_GetChapterInfoByName(words[1]);
@@ -120,7 +121,10 @@ public static class Game
                     }
                 }
                 db.m_slotsDB.F_InitSlots(mission);
-                SceneManager.LoadScene("Machine");
+                if (mission != null)
+                {
+                    SceneManager.LoadScene("Machine");
+                }
                 Frames(FrameTime);
                 return string.Empty;
             }

@@ -387,7 +387,7 @@ public class Slots_5_3Pre : ViewBase, EventHandler
                     StartRollRow();
                     m_StartRow++;
                 }
-                else if (m_ControlMgr.m_DBMgr.m_slotsDB.V_RespinNum != -1)
+                else if (m_SpinIsRespin)
                 {
                     //无需开启的行
                     if (RowPass[m_StartRow])
@@ -770,8 +770,12 @@ public class Slots_5_3Pre : ViewBase, EventHandler
     }
 
     //开始整体转动
+    // A spin is a respin when the reply before it says so; its own reply can arrive while its
+    // reels are still starting.
+    bool m_SpinIsRespin;
     void StartRun()
     {
+        m_SpinIsRespin = m_ControlMgr.m_DBMgr.m_slotsDB.V_RespinNum != -1;
         m_IfWait = true;
     }
 

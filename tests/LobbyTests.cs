@@ -44,7 +44,7 @@ public class LobbyTests : IDisposable
     /// The server's lobby data with edits: "element attr=value" sets an attribute, "element"
     /// alone drops the element.
     /// </summary>
-    static void Data(params string[] edits)
+    internal static void Data(params string[] edits)
     {
         XElement data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "ServerData", "lobby.xml"));
         foreach (string edit in edits)

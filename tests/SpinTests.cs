@@ -39,6 +39,12 @@ public class SpinTests : EventHandler, IDisposable
 
     public void Dispose()
     {
+        if (Environment.GetEnvironmentVariable("SLOTS_SERVER_DATA") != null)
+        {
+            Game.Shutdown();
+            Environment.SetEnvironmentVariable("SLOTS_SERVER_DATA", null);
+            Environment.SetEnvironmentVariable("SLOTS_LOBBY_DATA", null);
+        }
         if (m_Spin != null)
         {
             Game.Server.Actions["spin"] = m_Spin;
@@ -214,17 +220,32 @@ public class SpinTests : EventHandler, IDisposable
     }
 
     [Fact]
-    public void AfterARespinReplyTheHeldReelsNeitherStartNorStop()
+    public void AMissionTheLobbyListsInRespinHoldsItsReelsUntilItsRoundEnds()
     {
-        Enter(mission => { mission.IfRespin = true; mission.RespinAnim[0] = new List<int> { 0, 1, 2, 6, 7, 8 }; });
-        Answer("respin=1");
-        Play();
-        m_Started.Clear();
-        m_Landed.Clear();
-        Play();
-        Assert.NotEmpty(m_Started);
-        Assert.Empty(m_Started.Intersect(new[] { 0, 2 }));
-        Assert.Equal(m_Started, m_Landed);
+        // The server on data whose spins start rounds of three respins; the lobby lists Buffalo in
+        // its round, holding reels 1 and 3.
+        string data = Path.Combine(Path.GetTempPath(), "slots-data-" + Guid.NewGuid().ToString("N"));
+        string served = Path.Combine(AppContext.BaseDirectory, "ServerData");
+        foreach (string file in Directory.GetFiles(served, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(served, data)));
+            File.Copy(file, file.Replace(served, data));
+        }
+        File.WriteAllText(Path.Combine(data, "spin.txt"), File.ReadAllText(Path.Combine(served, "spin.txt")).Replace("\t5,3\t", "\t100,3\t"));
+        Game.Shutdown();
+        Environment.SetEnvironmentVariable("SLOTS_SERVER_DATA", data);
+        LobbyTests.Data("mission IfRespin=1", "mission RespinAnim=0:0,1,2|2:6,7,8");
+        Enter();
+        List<string> spins = new List<string>();
+        for (int spin = 0; spin < 4; spin++)
+        {
+            m_Started.Clear();
+            m_Landed.Clear();
+            Play();
+            Assert.Equal(m_Started, m_Landed);
+            spins.Add(Db.V_RespinNum + (m_Started.Contains(0) || m_Started.Contains(2) ? " ran" : " held"));
+        }
+        Assert.Equal(new[] { "1 ran", "1 held", "-1 held", "2 ran" }, spins);
         Assert.Single(m_Events.FindAll(e => e == "SpinEnd"));
     }
 
@@ -335,8 +356,12 @@ public class SpinTests : EventHandler, IDisposable
     }
 
     [Fact]
-    public void EnteringAMissionTheLobbyDoesNotListKeepsTheMachineEntered()
+    public void EnteringAMissionTheLobbyDoesNotListOpensNoMachine()
     {
+        TestGame.Boot();
+        TestGame.Run("enter NoSuchMachine", "wait 1");
+        Assert.Equal("Login", UnityEngine.SceneManagement.SceneManager.ActiveSceneName);
+        Assert.Empty(EngineLoop.Exceptions);
         Enter();
         TestGame.Run("enter Nope", "wait 1");
         Assert.Equal("Buffalo", Db.V_NowMission.name);

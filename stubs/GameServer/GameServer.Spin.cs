@@ -25,7 +25,8 @@ namespace GameServerStub
         /// counts the player's spins. With task only the time bar is answered. test forces a win of
         /// that icon on line 1 (5 on the line; the scatter instead wins the free spins).
         /// On a machine whose SlotsConfig (ms2/NAME/SlotsConfig.xml) or mission allows them:
-        /// respin: 2 when a respin round starts, 1 while it goes on, -1 for none or its last spin;
+        /// respin: 2 when a respin round starts, 1 while it goes on, -1 for none or its last spin (a
+        /// mission that the lobby lists in respin, IfRespin, is in its first round from the start);
         /// clone: "reel:icon" (SlotsConfig Clone); big: a middle big icon (MiddleBigIcon); shan:
         /// the scatters' cells, which flash as their reel lands (SpeedUpReelShanRow).</summary>
         [ServerAction("spin")]
@@ -115,15 +116,19 @@ namespace GameServerStub
             Func<string, bool> allows = name => config != null && !string.IsNullOrEmpty((string)config.Attribute(name));
             string[] respin = data[8].Split(',');
             string key = Field(fields, "aid") + "_" + sid;
+            bool inRespin = mission != null && (string)mission.Attribute("IfRespin") == "1";
             int left;
-            m_RespinsLeft.TryGetValue(key, out left);
+            if (!m_RespinsLeft.TryGetValue(key, out left) && inRespin)
+            {
+                left = int.Parse(respin[1]);
+            }
             int respinNum = -1;
             if (left > 0)
             {
                 left--;
                 respinNum = left > 0 ? 1 : -1;
             }
-            else if ((allows("Respin") || (mission != null && (string)mission.Attribute("IfRespin") == "1"))
+            else if ((allows("Respin") || inRespin)
                 && m_SpinRandom.Next(100) < int.Parse(respin[0]))
             {
                 left = int.Parse(respin[1]);
