@@ -25,6 +25,9 @@ public class Slots_5_3Pre : ViewBase, EventHandler
     float m_SendEndMsgGo = 0f;
     bool m_IsMoneyNotSpin = false;
     bool m_IfWait = false;
+    // A spin is a respin when the reply before it says so; its own reply can arrive while its
+    // reels are still starting.
+    bool m_SpinIsRespin = false;
     bool m_IfFirst = false;
     float m_WaitGo = 0f;
     float m_FirstGo = 0f;
@@ -770,9 +773,6 @@ public class Slots_5_3Pre : ViewBase, EventHandler
     }
 
     //开始整体转动
-    // A spin is a respin when the reply before it says so; its own reply can arrive while its
-    // reels are still starting.
-    bool m_SpinIsRespin;
     void StartRun()
     {
         m_SpinIsRespin = m_ControlMgr.m_DBMgr.m_slotsDB.V_RespinNum != -1;

@@ -145,19 +145,6 @@ namespace Firebase.Messaging
             get { return s_Token; }
         }
 
-        /// <summary>Test hook: whether anything listens to MessageReceived (the game subscribes
-        /// from a pool thread, after the dependency check).</summary>
-        public static bool HasMessageHandlers
-        {
-            get
-            {
-                lock (s_Lock)
-                {
-                    return s_MessageReceived != null;
-                }
-            }
-        }
-
         /// <summary>Test hook: the push service delivers a notification with this body. The
         /// handlers run on the caller's thread; with no handler yet, the message waits (returns
         /// false).</summary>

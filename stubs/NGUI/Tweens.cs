@@ -26,12 +26,6 @@ public abstract class UITweener : MonoBehaviour
     [NonSerialized] internal bool m_Begun;
     [NonSerialized] internal double m_BeginTime;
 
-    /// <summary>How far the tween is, 0 to 1.</summary>
-    public float tweenFactor
-    {
-        get { return m_Factor; }
-    }
-
     /// <summary>Plays toward `to` (forward) or back toward `from`, from where it stands.</summary>
     public void Play(bool forward)
     {

@@ -145,14 +145,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Values().Clear();
-            }
-        }
-
         /// <summary>Writes every key to persistentDataPath/PlayerPrefs.txt.</summary>
         public static void Save()
         {

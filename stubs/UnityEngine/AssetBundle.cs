@@ -46,11 +46,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary)
-        {
-            return Read(binary, "memory");
-        }
-
         private static AssetBundle Read(byte[] data, string from)
         {
             AssetBundle bundle = new AssetBundle();

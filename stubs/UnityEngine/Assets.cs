@@ -288,7 +288,6 @@ namespace UnityEngine
         public AudioClip clip;
         internal float m_Volume = 1f;
         internal bool m_Loop;
-        internal bool m_Mute;
         [NonSerialized] private bool m_Playing;
         [NonSerialized] private double m_StartTime;
 
@@ -302,12 +301,6 @@ namespace UnityEngine
         {
             get { return m_Loop; }
             set { m_Loop = value; }
-        }
-
-        public bool mute
-        {
-            get { return m_Mute; }
-            set { m_Mute = value; }
         }
 
         public void Play()

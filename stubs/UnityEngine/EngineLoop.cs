@@ -553,11 +553,6 @@ namespace UnityEngine
         {
             get { return (float)EngineLoop.s_Time; }
         }
-
-        public static int frameCount
-        {
-            get { return EngineLoop.s_FrameCount; }
-        }
     }
 
     public static class Input

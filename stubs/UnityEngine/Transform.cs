@@ -109,20 +109,6 @@ namespace UnityEngine
             EngineLoop.ApplyActiveChange(before);
         }
 
-        public int childCount
-        {
-            get { return m_Children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            if (index < 0 || index >= m_Children.Count)
-            {
-                throw new UnityException("Transform child out of bounds");
-            }
-            return m_Children[index];
-        }
-
         /// <summary>The child of that name; "a/b" goes down the path.</summary>
         public Transform Find(string name)
         {
