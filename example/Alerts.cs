@@ -42,7 +42,7 @@ public static class Alerts
         FreeBet_pre view = root.AddComponent<FreeBet_pre>();
         view.EffListsFather = Scene.Child(root, "EffListsFather");
         view.EffLists = Effects(view.EffListsFather, "EffLists", 11);
-        view.EffMaxLists = Effects(root, "EffMaxLists", 9);
+        view.EffMaxLists = Effects(root, "EffMaxLists", 10);
         view.EffMaxLists2 = Effects(root, "EffMaxLists2_", 4);
         view.EffMaxLists3 = Effects(root, "EffMaxLists3_", 5);
         view.EffMaxLists4 = Effects(root, "EffMaxLists4_", 5);

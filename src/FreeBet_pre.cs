@@ -292,27 +292,27 @@ public class FreeBet_pre : ViewBase,AlertHandler
         {
             case EM_MulitiplyType.Mulitiply_2:
                 {
-                    EffMaxLists[result * 4].SetActive(true);
+                    EffMaxLists[result * 5].SetActive(true);
                 }
                 break;
             case EM_MulitiplyType.Mulitiply_3:
                 {
-                    EffMaxLists[result * 4 + 1].SetActive(true);
+                    EffMaxLists[result * 5 + 1].SetActive(true);
                 }
                 break;
             case EM_MulitiplyType.Mulitiply_5:
                 {
-                    EffMaxLists[result * 4 + 2].SetActive(true);
+                    EffMaxLists[result * 5 + 2].SetActive(true);
                 }
                 break;
             case EM_MulitiplyType.Mulitiply_7:
                 {
-                    EffMaxLists[result * 4 + 3].SetActive(true);
+                    EffMaxLists[result * 5 + 3].SetActive(true);
                 }
                 break;
             case EM_MulitiplyType.Mulitiply_10:
                 {
-                    EffMaxLists[result * 4 + 4].SetActive(true);
+                    EffMaxLists[result * 5 + 4].SetActive(true);
                 }
                 break;
 

@@ -54,6 +54,10 @@ public class FreeSpinEnd_pre : ViewBase,AlertHandler,EventHandler
             //从Resources里面加载
             index = int.Parse(m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeSpinResNameEffOnce);
             string tempstringName = index + "_FreeSpinEndPrefab";
+            if (StartEffList.Length <= index)
+            {
+                System.Array.Resize(ref StartEffList, index + 1);
+            }
             if ((Resources.Load("FreeSpinResources/FreeSpinEndPrefab/" + tempstringName) as GameObject) != null)
             {
                 StartEffList[index] = Resources.Load("FreeSpinResources/FreeSpinEndPrefab/" + tempstringName) as GameObject;
@@ -81,7 +85,7 @@ public class FreeSpinEnd_pre : ViewBase,AlertHandler,EventHandler
                         
                         EffObjLable.depth = 2;
                         EffObjLable.font = font;
-                        EffObjLable.transform.localPosition = new Vector3(EffObjLable.transform.localPosition.x, 0, EffObjLable.transform.localPosition.y);
+                        EffObjLable.transform.localPosition = new Vector3(EffObjLable.transform.localPosition.x, 0, EffObjLable.transform.localPosition.z);
                         EffObjLable.transform.localScale = new Vector3(1f, 1f, 1f);
                         StartBG.gameObject.SetActive(false);
                         FreeTime2.gameObject.SetActive(false);

@@ -395,6 +395,7 @@ public class ScenceView : ViewBase, EventHandler
 				if (m_ControlMgr.m_ResHelper.ListQueue.Count == 0)
 				{
 					CancelInvoke("CheckMisInfoOver");
+					CheckMisInfoOverStart = true;
 					m_ControlMgr.m_ResHelper.IconDownLoadStart = false;
 					CheckMisInfoBg.SetActive(false);
 					CheckNeedToClean();

@@ -31,6 +31,10 @@ public class Singleton<T>: MonoBehaviour where T : MonoBehaviour
         {
             if (_instance == null)
             {
+                _instance = FindObjectOfType<T>();
+            }
+            if (_instance == null)
+            {
                 GameObject singletonGameObject = new GameObject();
 
                 singletonGameObject.name = typeof(T).Name;

@@ -458,7 +458,7 @@ public partial class SlotsMachineDB : DataBase {
 	public int V_FreeBet
 	{
 		get{return m_FreeBet;}
-		set{m_FreeBet = 0;}
+		set{m_FreeBet = value;}
 	}
 
 	public int V_Multiply

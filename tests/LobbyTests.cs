@@ -120,6 +120,26 @@ public class LobbyTests : IDisposable
         Assert.Equal(level, Db.m_LvDB.V_Level);
     }
 
+    [Fact]
+    public void AResyncWhoseImageNeverArrivesHidesItsOverlayAfter50Seconds()
+    {
+        Lobby(NoPopUps);
+        Assert.False(View.CheckMisInfoBg.activeSelf);
+        System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        silent.Start();
+        Data(NoPopUps.Where(e => e != "activity").Append("item ActiveImgAdd=http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/sale.png").ToArray());
+        EngineLoop.RunFor(120f, 0.5f);
+        for (int i = 0; i < 300 && !TestGame.Ctrl.m_PhoneHelper.AutoCheckMission; i++)
+        {
+            TestGame.Run("wait 0.03");
+        }
+        TestGame.Run("wait 1");
+        Assert.True(View.CheckMisInfoBg.activeSelf);
+        EngineLoop.RunFor(50f, 0.5f);
+        Assert.False(View.CheckMisInfoBg.activeSelf);
+        silent.Stop();
+    }
+
     [Theory]
     [InlineData(1, "pid1")]
     [InlineData(2, null)]

@@ -163,7 +163,7 @@ public class PopupTests
     [InlineData("2", 3, "EffLists4")]
     [InlineData("3", 3, "EffLists5")]
     [InlineData("4", 3, "EffLists6 EffMaxLists2")]
-    [InlineData("5", 3, "EffLists7 EffMaxLists6")]
+    [InlineData("5", 3, "EffLists7 EffMaxLists7")]
     [InlineData("6", 3, "EffLists8 EffMaxLists2_2")]
     [InlineData("7", 3, "EffLists9 EffMaxLists3_2")]
     [InlineData("8", 3, "EffLists10 EffMaxLists4_2")]

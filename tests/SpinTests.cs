@@ -196,7 +196,7 @@ public class SpinTests : EventHandler, IDisposable
     [Fact]
     public void AtSpinEndTheRoundsEndAndAMultiplierOpenTheirPopUpsOnce()
     {
-        Enter(mission => { mission.FreeTime = 1; mission.FreeAll = 5; });
+        Enter(mission => { mission.FreeTime = 1; mission.FreeAll = 5; }, "FreeSpinResNameEffOnce=\"3\"");
         Answer("mult=5", "free=0", "spe=");
         Play();
         Assert.NotNull(GameObject.Find("FreeSpinEnd"));
@@ -205,6 +205,7 @@ public class SpinTests : EventHandler, IDisposable
         Answer("mult=0", "free=0", "spe=");
         Play();
         Assert.False(TestGame.Ctrl.m_AlertMgr.F_IsHasAlert());
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]

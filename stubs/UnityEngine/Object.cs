@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object
-// (name, Instantiate, Destroy, DontDestroyOnLoad, and the "destroyed object equals null" rule),
+// (name, Instantiate, Destroy, FindObjectOfType, DontDestroyOnLoad, and the "destroyed object equals null" rule),
 // plus MissingReferenceException. Instantiate clones a GameObject tree the
 // way Unity does: each component is made anew (its constructor runs) and gets the copied values of
 // its serialized fields (public fields of the game's scripts, all fields of the engine's own
@@ -55,6 +55,20 @@ namespace UnityEngine
         internal virtual void DestroyNow()
         {
             m_Destroyed = true;
+        }
+
+        /// <summary>The first component of that type on an active scene object, or null.</summary>
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject go in EngineLoop.SceneObjects())
+            {
+                T found = go.activeInHierarchy ? go.GetComponent<T>() : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         public static void DontDestroyOnLoad(Object target)
