@@ -449,7 +449,7 @@ public class Slots_5_3Pre : ViewBase, EventHandler
                 StopSpinResult();
             }
         }
-        if (m_DelaySpinResult)
+        if (m_DelaySpinResult && !m_IfWait)
         {
             m_DelaySpinGo += Time.deltaTime;
             if (m_DelaySpinGo > m_DelaySpinTime)

@@ -242,7 +242,12 @@ public class SpinTests : EventHandler, IDisposable
         {
             m_Started.Clear();
             m_Landed.Clear();
-            Play();
+            // The reply is in by the first frame, as from a server that answers at once, while the
+            // reels are still starting.
+            GameObject.Find("GameConsole").SendMessage("OnClickSpin");
+            GameObject.Find("GameConsole").SendMessage("OnClickedSpinRelease");
+            System.Threading.Thread.Sleep(300);
+            Play(null, "wait 0");
             Assert.Equal(m_Started, m_Landed);
             spins.Add(Db.V_RespinNum + (m_Started.Contains(0) || m_Started.Contains(2) ? " ran" : " held"));
         }
