@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -125,9 +127,9 @@ public class LobbyTests : IDisposable
     {
         Lobby(NoPopUps);
         Assert.False(View.CheckMisInfoBg.activeSelf);
-        System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
         silent.Start();
-        Data(NoPopUps.Where(e => e != "activity").Append("item ActiveImgAdd=http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/sale.png").ToArray());
+        Data(NoPopUps.Where(e => e != "activity").Append("item ActiveImgAdd=http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/sale.png").ToArray());
         EngineLoop.RunFor(120f, 0.5f);
         for (int i = 0; i < 300 && !TestGame.Ctrl.m_PhoneHelper.AutoCheckMission; i++)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object
-// (name, Instantiate, Destroy, FindObjectOfType, DontDestroyOnLoad, and the "destroyed object equals null" rule),
-// plus MissingReferenceException. Instantiate clones a GameObject tree the
+// (name, Instantiate, Destroy, FindObjectOfType, DontDestroyOnLoad, and the "destroyed object
+// equals null" rule), plus MissingReferenceException. Instantiate clones a GameObject tree the
 // way Unity does: each component is made anew (its constructor runs) and gets the copied values of
 // its serialized fields (public fields of the game's scripts, all fields of the engine's own
 // types), with references to objects inside the cloned tree pointed at their clones.
