@@ -12,7 +12,7 @@ public class AdminTest_pre : ViewBase {
     // Use this for initialization
     void Start () {
         safeUseDB();
-        GameConsoleObj = UnityEngine.GameObject.Find("GameConsole").GetComponent<GameConsole_pre>();
+        GameConsoleObj = GameObject.Find("GameConsole").GetComponent<GameConsole_pre>();
 
         // Without test entries, the panel stays hidden for this mission.
         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.AdminTest == null)

@@ -175,7 +175,7 @@ public class FreeBet_pre : ViewBase,AlertHandler
     #endregion
     private void CreatePositionBonusSonWormAnim(Vector3 pos,int index)
     {
-        GameObject ObjWithE = Instantiate(IconAdnimWormAnim) as GameObject;
+        GameObject ObjWithE = Instantiate(IconAdnimWormAnim);
         ObjWithE.name = "PositionBonusSon";
 
         FreeBetAnim_pre tempWithE = ObjWithE.GetComponent<FreeBetAnim_pre>();
@@ -183,7 +183,7 @@ public class FreeBet_pre : ViewBase,AlertHandler
         {
             tempWithE.Init(index);
         }
-        GameObject tempObj = GameObject.FindGameObjectWithTag("SlotsAndReward") as GameObject;
+        GameObject tempObj = GameObject.FindGameObjectWithTag("SlotsAndReward");
 
         ObjWithE.transform.parent = tempObj.transform;
         ObjWithE.transform.localScale = new Vector3(1, 1, 1);
@@ -238,7 +238,7 @@ public class FreeBet_pre : ViewBase,AlertHandler
 
     void Update()
     {
-        if ((float)m_ControlMgr.m_DBMgr.V_ScreenW / (float)m_ControlMgr.m_DBMgr.V_ScreenH <= 1.65f)
+        if ((float)m_ControlMgr.m_DBMgr.V_ScreenW / m_ControlMgr.m_DBMgr.V_ScreenH <= 1.65f)
         {
 
 			gameObject.transform.localPosition = new Vector3 (0, -35, 0);

@@ -41,7 +41,7 @@ public class FreeSpinEnd_pre : ViewBase,AlertHandler,EventHandler
 
         transform.localScale = Vector3.zero;
 
-        this.name = "FreeSpinEnd";
+        name = "FreeSpinEnd";
 
         safeUseDB();
         RegisterEventHandle(EM_GAMEEVENT.EscCloseAlert, this);
@@ -72,7 +72,7 @@ public class FreeSpinEnd_pre : ViewBase,AlertHandler,EventHandler
                 {
 
                     m_ControlMgr.m_AlertMgr.F_SetAlertBackAlpha(0.8f);
-                    EffObj = Instantiate(StartEffList[index]) as GameObject;
+                    EffObj = Instantiate(StartEffList[index]);
                     EffObj.name = "EffObj";
                     EffObj.transform.parent = transform;
                     EffObj.transform.localScale = Vector3.one;

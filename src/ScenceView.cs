@@ -273,8 +273,8 @@ public class ScenceView : ViewBase, EventHandler
 	/// </summary>
 	private bool IsEnoughFreeSpace()
 	{
-		long num = m_ControlMgr.m_PhoneHelper.F_GetCanUseSpace();
-		if (num < m_missionInfo.FileSize)
+		long freeSpace = m_ControlMgr.m_PhoneHelper.F_GetCanUseSpace();
+		if (freeSpace < m_missionInfo.FileSize)
 		{
 			return false;
 		}
@@ -313,7 +313,6 @@ public class ScenceView : ViewBase, EventHandler
 			if (!m_ControlMgr.m_ResHelper.V_IsDownFile && IsEnoughFreeSpace())
 			{
 				m_ControlMgr.m_ResHelper.m_IfDownLoadNExtLevel = true;
-				string text = m_MissionResPackPath.ToLower();
 				m_ControlMgr.m_ResHelper.F_StartDownLoadResPack(m_missionInfo.DownUrl, m_MissionResPackPath, m_missionInfo.name, DownLoadFinsh_CallBack);
 			}
 		}
@@ -483,7 +482,7 @@ public class ScenceView : ViewBase, EventHandler
 			getRewardNotSuccess();
 			break;
 		case EM_GAMEEVENT.ClearScence:
-			UnityEngine.Object.Destroy(Center.gameObject);
+			Destroy(Center);
 			break;
 		case EM_GAMEEVENT.ChangeSound:
 			// "0" stops the music, "1" plays it, and any other value is ignored.
@@ -498,9 +497,9 @@ public class ScenceView : ViewBase, EventHandler
 			break;
 		case EM_GAMEEVENT.ActiveOk:
 		{
-			float num = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveEff(6);
+			float activeEff = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveEff(6);
 			// -1 is treated as "no such effect active".
-			if (num != -1f)
+			if (activeEff != -1f)
 			{
 				if (m_ControlMgr.m_DBMgr.m_LvDB.F_CtrlsInfo(3))
 				{
@@ -509,14 +508,14 @@ public class ScenceView : ViewBase, EventHandler
 			else if (m_ControlMgr.m_DBMgr.m_LvDB.F_CtrlsInfo(3))
 			{
 			}
-			num = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveEff(1);
-			if (num != -1f)
+			activeEff = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveEff(1);
+			if (activeEff != -1f)
 			{
 				// "n0" formats with group separators and no decimals, for example 2 becomes "2".
-				ExpLabX2.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10144), num.ToString("n0"));
+				ExpLabX2.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10144), activeEff.ToString("n0"));
 			}
-			num = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveEff(8);
-			if (num != -1f)
+			activeEff = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveEff(8);
+			if (activeEff != -1f)
 			{
 			}
 			if (m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveEff(9) != -1f)
@@ -554,7 +553,7 @@ public class ScenceView : ViewBase, EventHandler
 			if (Parameter1 == "-1")
 			{
 				m_ControlMgr.m_PhoneHelper.IfFacebookBonus = false;
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FaceBookBonus, "0", base.gameObject, "CloseOtherWin");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FaceBookBonus, "0", gameObject, "CloseOtherWin");
 			}
 			break;
 		}
@@ -600,22 +599,22 @@ public class ScenceView : ViewBase, EventHandler
 	{
 		if (m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex < m_ControlMgr.m_DBMgr.m_SettingDB.V_ActivityInfoNum)
 		{
-			float num = UnityEngine.Random.Range(0f, 1f);
+			float roll = UnityEngine.Random.Range(0f, 1f);
 			if (m_ControlMgr.m_DBMgr.m_LvDB.V_ActivityOne)
 			{
 				// RateFirst applies on the first pass after a sync (V_ActivityOne) and Rate
 				// applies after that. A rate of 0.3 shows the box about 30% of the time.
-				if (num < m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveByIndex(m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex).RateFirst)
+				if (roll < m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveByIndex(m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex).RateFirst)
 				{
-					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ActiveInfoBox, m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex.ToString(), base.gameObject, "CloseActive");
+					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ActiveInfoBox, m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex.ToString(), gameObject, "CloseActive");
 					return false;
 				}
 				CloseActive();
 				return false;
 			}
-			if (num < m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveByIndex(m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex).Rate)
+			if (roll < m_ControlMgr.m_DBMgr.m_SettingDB.F_GetActiveByIndex(m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex).Rate)
 			{
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ActiveInfoBox, m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex.ToString(), base.gameObject, "CloseActive");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ActiveInfoBox, m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex.ToString(), gameObject, "CloseActive");
 				return false;
 			}
 			CloseActive();
@@ -655,24 +654,22 @@ public class ScenceView : ViewBase, EventHandler
 		if (m_ControlMgr.m_DBMgr.m_SettingDB.V_NewInfoNum > 0)
 		{
 			List<int> list = new List<int>();
-			string[] array = m_ControlMgr.m_DBMgr.m_SettingDB.V_NewsTime.Split('_');
-			if (!(array[0] == "0"))
+			string[] timeParts = m_ControlMgr.m_DBMgr.m_SettingDB.V_NewsTime.Split('_');
+			if (timeParts[0] != "0")
 			{
-				string[] array2 = array;
-				foreach (string s in array2)
+				foreach (string s in timeParts)
 				{
 					list.Add(int.Parse(s));
 				}
-				DateTime dt = new DateTime(list[0], list[1], list[2], list[3], list[4], list[5]);
-				array = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetNewByIndex(0).NewsTime.Split('_');
+				DateTime savedTime = new DateTime(list[0], list[1], list[2], list[3], list[4], list[5]);
+				timeParts = m_ControlMgr.m_DBMgr.m_SettingDB.F_GetNewByIndex(0).NewsTime.Split('_');
 				list.Clear();
-				string[] array3 = array;
-				foreach (string s2 in array3)
+				foreach (string s in timeParts)
 				{
-					list.Add(int.Parse(s2));
+					list.Add(int.Parse(s));
 				}
-				DateTime t = new DateTime(list[0], list[1], list[2], list[3], list[4], list[5]);
-				if (DateTime.Compare(dt, t) >= 0)
+				DateTime newestTime = new DateTime(list[0], list[1], list[2], list[3], list[4], list[5]);
+				if (DateTime.Compare(savedTime, newestTime) >= 0)
 				{
 				}
 			}
@@ -728,7 +725,7 @@ public class ScenceView : ViewBase, EventHandler
 	{
 		if (m_ControlMgr.m_DBMgr.m_SettingDB.FiristBuy_pid != string.Empty && m_ControlMgr.m_DBMgr.m_SettingDB.FirstBuy_remainder != 0L)
 		{
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FirstBuy, string.Empty, base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FirstBuy, string.Empty, gameObject, "CloseOtherWin");
 		}
 		else
 		{
@@ -746,10 +743,9 @@ public class ScenceView : ViewBase, EventHandler
 		{
 			PigEff.SetActive(true);
 			PigIdel.enabled = false;
-			GameObject[] pigMult = PigMult;
-			foreach (GameObject gameObject in pigMult)
+			foreach (GameObject mult in PigMult)
 			{
-				gameObject.SetActive(false);
+				mult.SetActive(false);
 			}
 			PigMult[2].SetActive(true);
 		}
@@ -757,10 +753,9 @@ public class ScenceView : ViewBase, EventHandler
 		{
 			PigEff.SetActive(true);
 			PigIdel.enabled = false;
-			GameObject[] pigMult2 = PigMult;
-			foreach (GameObject gameObject2 in pigMult2)
+			foreach (GameObject mult in PigMult)
 			{
-				gameObject2.SetActive(false);
+				mult.SetActive(false);
 			}
 			PigMult[1].SetActive(true);
 		}
@@ -768,10 +763,9 @@ public class ScenceView : ViewBase, EventHandler
 		{
 			PigEff.SetActive(true);
 			PigIdel.enabled = false;
-			GameObject[] pigMult3 = PigMult;
-			foreach (GameObject gameObject3 in pigMult3)
+			foreach (GameObject mult in PigMult)
 			{
-				gameObject3.SetActive(false);
+				mult.SetActive(false);
 			}
 			PigMult[0].SetActive(true);
 		}
@@ -787,7 +781,7 @@ public class ScenceView : ViewBase, EventHandler
 		if (m_ControlMgr.m_PhoneHelper.IfFacebookBonus)
 		{
 			m_ControlMgr.m_PhoneHelper.IfFacebookBonus = false;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FaceBookBonus, "0", base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FaceBookBonus, "0", gameObject, "CloseOtherWin");
 			return false;
 		}
 		return true;
@@ -797,7 +791,7 @@ public class ScenceView : ViewBase, EventHandler
 	{
 		if (m_ControlMgr.m_DBMgr.m_LvDB.V_IsFBFirstLogin)
 		{
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "99998", base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "99998", gameObject, "CloseOtherWin");
 			return false;
 		}
 		return true;
@@ -813,7 +807,7 @@ public class ScenceView : ViewBase, EventHandler
 			m_checkFBInviteFirst = true;
 			if (m_ControlMgr.m_DBMgr.m_FriendGiftDB.V_IsFBFriendInvited)
 			{
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "100000", base.gameObject, "CloseFBInviteBonus");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "100000", gameObject, "CloseFBInviteBonus");
 				return false;
 			}
 		}
@@ -830,7 +824,7 @@ public class ScenceView : ViewBase, EventHandler
 			m_checkBagFirst = true;
 			if (m_ControlMgr.m_DBMgr.m_BagDB.V_BagBonusList.Count > 0)
 			{
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "99995", base.gameObject, "CloseBagBonus");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "99995", gameObject, "CloseBagBonus");
 				return false;
 			}
 		}
@@ -852,7 +846,7 @@ public class ScenceView : ViewBase, EventHandler
 		{
 			if (m_ControlMgr.m_DBMgr.m_BagDB.V_StartGameBagNum > 0)
 			{
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "100001", base.gameObject, "CloseStartGameBag");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.GameSysErr, "100001", gameObject, "CloseStartGameBag");
 				return false;
 			}
 			m_checkStartGameBagFirst = true;
@@ -887,7 +881,7 @@ public class ScenceView : ViewBase, EventHandler
 		{
 			CheckOnceCard = true;
 			Debug.Log("222");
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.CardInfo, "1", base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.CardInfo, "1", gameObject, "CloseOtherWin");
 			return;
 		}
 		// Shows the fund box when a maximum exists (not -1) and that maximum is not yet in
@@ -895,7 +889,7 @@ public class ScenceView : ViewBase, EventHandler
 		if (!CheckOnceFund && m_ControlMgr.m_DBMgr.m_LvDB.V_BuyFundCollectMax != -1 && (m_ControlMgr.m_DBMgr.m_LvDB.V_BuyFundCollect.Count == 0 || (m_ControlMgr.m_DBMgr.m_LvDB.V_BuyFundCollect.Count > 0 && !m_ControlMgr.m_DBMgr.m_LvDB.V_BuyFundCollect.Contains(m_ControlMgr.m_DBMgr.m_LvDB.V_BuyFundCollectMax))))
 		{
 			CheckOnceFund = true;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FundInfo, "1", base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FundInfo, "1", gameObject, "CloseOtherWin");
 			return;
 		}
 		m_IfCheck = true;
@@ -927,25 +921,25 @@ public class ScenceView : ViewBase, EventHandler
 		if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_Target_2 != 0 && !HasClickQuest_2)
 		{
 			HasClickQuest_2 = true;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_2, string.Empty, base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_2, string.Empty, gameObject, "CloseOtherWin");
 			return;
 		}
 		if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_Target_1 != 0 && !HasClickQuest_1)
 		{
 			HasClickQuest_1 = true;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_1, string.Empty, base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_1, string.Empty, gameObject, "CloseOtherWin");
 			return;
 		}
 		if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_LeftTime_VIP != 0 && !HasClickQuest_VIP)
 		{
 			HasClickQuest_VIP = true;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_VIP, string.Empty, base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_VIP, string.Empty, gameObject, "CloseOtherWin");
 			return;
 		}
 		if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_LeftTime_CashBack != 0 && !HasClickQuest_CashBack)
 		{
 			HasClickQuest_CashBack = true;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_CashBack, string.Empty, base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_CashBack, string.Empty, gameObject, "CloseOtherWin");
 			return;
 		}
 		// Status "2" with a zero bonus shows nothing and falls through to the next quest check.
@@ -956,13 +950,13 @@ public class ScenceView : ViewBase, EventHandler
 			{
 				if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_Bonus_FreeSpinWin != 0)
 				{
-					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestBonus_FreeSpinWin, string.Empty, base.gameObject, "CloseOtherWin");
+					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestBonus_FreeSpinWin, string.Empty, gameObject, "CloseOtherWin");
 					return;
 				}
 			}
 			else
 			{
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_FreeSpinWin, string.Empty, base.gameObject, "CloseOtherWin");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_FreeSpinWin, string.Empty, gameObject, "CloseOtherWin");
 				return;
 			}
 		}
@@ -973,13 +967,13 @@ public class ScenceView : ViewBase, EventHandler
 			{
 				if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_Bonus_MathUpWin != 0)
 				{
-					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestBonus_MathUpWin, string.Empty, base.gameObject, "CloseOtherWin");
+					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestBonus_MathUpWin, string.Empty, gameObject, "CloseOtherWin");
 					return;
 				}
 			}
 			else
 			{
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_MathUpWin, string.Empty, base.gameObject, "CloseOtherWin");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_MathUpWin, string.Empty, gameObject, "CloseOtherWin");
 				return;
 			}
 		}
@@ -990,20 +984,20 @@ public class ScenceView : ViewBase, EventHandler
 			{
 				if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_Bonus_Battle != 0)
 				{
-					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestBonus_Battle, string.Empty, base.gameObject, "CloseOtherWin");
+					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestBonus_Battle, string.Empty, gameObject, "CloseOtherWin");
 					return;
 				}
 			}
 			else
 			{
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert1_Battle, string.Empty, base.gameObject, "CloseOtherWin");
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert1_Battle, string.Empty, gameObject, "CloseOtherWin");
 				return;
 			}
 		}
 		if (m_ControlMgr.m_DBMgr.m_LvDB.QuestInfo_Target_MegaWin != 0L && !HasClickQuest_MegaWin)
 		{
 			HasClickQuest_MegaWin = true;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_MegaWin, string.Empty, base.gameObject, "CloseOtherWin");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.QuestAlert_MegaWin, string.Empty, gameObject, "CloseOtherWin");
 			return;
 		}
 		// The first pass (HasCheckAd false) may show the loading-lobby ad. The else branch below
@@ -1146,7 +1140,7 @@ public class ScenceView : ViewBase, EventHandler
 		{
 			Debug.Log("我要弹每日签到啦");
 			CheckDailyTurntable = false;
-			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.DailyTurntable, string.Empty, base.gameObject, "CloseDailyTurntable");
+			m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.DailyTurntable, string.Empty, gameObject, "CloseDailyTurntable");
 		}
 		else
 		{
@@ -1271,8 +1265,7 @@ public class ScenceView : ViewBase, EventHandler
 
 	public void ChangeFBIcon()
 	{
-		Texture2D mainTexture = m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(PathFile);
-		HeadIcon.material.mainTexture = mainTexture;
+		HeadIcon.material.mainTexture = m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(PathFile);
 		HeadIcon.transform.localScale = new Vector3(185f, 185f, 1f);
 		CoinsIconOpen(false);
 		// Storing "0" routes the next start through SetInfo, which loads the cached Facebook
@@ -1313,8 +1306,7 @@ public class ScenceView : ViewBase, EventHandler
 	/// </summary>
 	public void ChangeIcon()
 	{
-		Texture2D mainTexture = m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(PathFile);
-		HeadIcon.material.mainTexture = mainTexture;
+		HeadIcon.material.mainTexture = m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(PathFile);
 		HeadIcon.transform.localScale = new Vector3(185f, 185f, 1f);
 		Debug.Log("头像加载完成");
 	}

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
-using Happy;
 
 public partial class SlotsMachineDB : DataBase {
 	#region get set方法
@@ -569,13 +568,11 @@ public partial class SlotsMachineDB : DataBase {
 	//双倍游戏
 	public void F_DoubleGameServer(int index)
 	{
-		NetManager.RequestCallbackStringTable c = DoubleGame_CallBack;
-		
 		Hashtable par = new Hashtable();
 		par.Add("type", index.ToString());
 		par.Add("button", index.ToString());
         par.Add("sid", m_NowMission.Id);
-		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("wm", par, c, false);
+		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("wm", par, DoubleGame_CallBack, false);
 	}
 	private void DoubleGame_CallBack(string xml)
 	{
@@ -583,17 +580,17 @@ public partial class SlotsMachineDB : DataBase {
 		// No resolver is set, so external references in the reply are not fetched.
 		m_xmlDoc.XmlResolver = null;
 		m_xmlDoc.LoadXml(xml);
-		XmlNode Nodes = m_xmlDoc.SelectSingleNode("root/result");
+		XmlNode resultNode = m_xmlDoc.SelectSingleNode("root/result");
 		// A missing result node or attribute counts as a loss with poker 0. The event fires in
 		// every case so that the waiting UI can continue.
-		if (Nodes!=null) {
-			if (Nodes.Attributes["wm"] != null) {
-				m_DoubleGameResult = (Nodes.Attributes["wm"].Value == "true")?true:false;
+		if (resultNode!=null) {
+			if (resultNode.Attributes["wm"] != null) {
+				m_DoubleGameResult = (resultNode.Attributes["wm"].Value == "true")?true:false;
 			} else {
 				m_DoubleGameResult = false;
 			}
-			if (Nodes.Attributes["poker"] != null) {
-				m_DoubleGameResult2 = int.Parse(Nodes.Attributes["poker"].Value);
+			if (resultNode.Attributes["poker"] != null) {
+				m_DoubleGameResult2 = int.Parse(resultNode.Attributes["poker"].Value);
 			} else {
 				m_DoubleGameResult2 = 0;
 			}
@@ -606,7 +603,6 @@ public partial class SlotsMachineDB : DataBase {
 	//计时条
 	public void F_TimeBarServer()
 	{
-		NetManager.RequestCallbackStringTable c = TimeBar_CallBack;
 		Hashtable par = new Hashtable();
 		par.Add("box", "1");
 		par.Add("line", m_lineNum);
@@ -614,26 +610,26 @@ public partial class SlotsMachineDB : DataBase {
         par.Add("sid", m_NowMission.Id);
 		par.Add("aid", m_ControlMgr.m_DBMgr.m_LvDB.V_FBAccount);
 		par.Add("task", "true");
-		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("spin", par, c, true);
+		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("spin", par, TimeBar_CallBack, true);
 	}
 	private void TimeBar_CallBack(string xml)
 	{
 		m_xmlDoc.XmlResolver = null;
 		m_xmlDoc.LoadXml(xml);
-		XmlNode Nodes = m_xmlDoc.SelectSingleNode("root/result");
+		XmlNode resultNode = m_xmlDoc.SelectSingleNode("root/result");
 
-		if (Nodes != null && Nodes.Attributes["play"] !=null) {
-			string play = Nodes.Attributes["play"].Value;
+		if (resultNode != null && resultNode.Attributes["play"] !=null) {
+			string play = resultNode.Attributes["play"].Value;
 			// The play attribute must contain a ':'. Its part after the colon is time_type_go_all,
 			// so "x:30_2_5_10" gives time 30, type 2, go 5 and all 10. An empty part after the
 			// colon keeps the previous timer values, but the event is still sent.
 			string[] playArr = play.Split (new char[]{ ':' });
 			if (playArr [1] != string.Empty) {
-				string[] playArr2 = playArr [1].Split (new char[]{ '_' });
-				m_TimeBarTime = int.Parse (playArr2 [0]);
-				m_TimeBarType = int.Parse (playArr2 [1]);
-				m_TimeBarGo = int.Parse (playArr2 [2]);
-				m_TimeBarAll = int.Parse (playArr2 [3]);
+				string[] timeBarFields = playArr [1].Split (new char[]{ '_' });
+				m_TimeBarTime = int.Parse (timeBarFields [0]);
+				m_TimeBarType = int.Parse (timeBarFields [1]);
+				m_TimeBarGo = int.Parse (timeBarFields [2]);
+				m_TimeBarAll = int.Parse (timeBarFields [3]);
 			}
 			m_ControlMgr.m_EventMgr.SendEvent (EM_GAMEEVENT.TimeBar, "1", null);
 		}
@@ -647,7 +643,6 @@ public partial class SlotsMachineDB : DataBase {
 			m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.slotsResultOk, null, null);
 			return;
 		}
-		NetManager.RequestCallbackStringTable c = Spin_CallBack;
 		Hashtable par = new Hashtable();
 		par.Add("line", m_lineNum);
 		par.Add("bet", m_selMult);
@@ -655,7 +650,7 @@ public partial class SlotsMachineDB : DataBase {
 		par.Add("aid", m_ControlMgr.m_DBMgr.m_LvDB.V_FBAccount);
 		par.Add("test", m_ControlMgr.m_PhoneHelper.AdminTestValue);
 		m_ControlMgr.m_PhoneHelper.AdminTestValue = string.Empty;
-		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("spin", par, c, true);
+		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("spin", par, Spin_CallBack, true);
 	}
 	/// <summary>
 	/// The reply's result holds win ("ruleId_icons_bonus" joined by '|'), spe ("line,icon,cells"
@@ -667,16 +662,16 @@ public partial class SlotsMachineDB : DataBase {
 	{
 		m_xmlDoc.XmlResolver = null;
 		m_xmlDoc.LoadXml(xml);
-		XmlNode Nodes = m_xmlDoc.SelectSingleNode("root/result");
+		XmlNode resultNode = m_xmlDoc.SelectSingleNode("root/result");
 		InitSlotsLine();
-		m_RespinNum = int.Parse(ConfigValue(Nodes, "respin", "-1"));
+		m_RespinNum = int.Parse(ConfigValue(resultNode, "respin", "-1"));
 		m_ChangeIconList.Clear();
-		foreach (string clone in ConfigList(Nodes, "clone")) {
+		foreach (string clone in ConfigList(resultNode, "clone")) {
 			string[] cloneArr = clone.Split(':');
 			m_ChangeIconList[int.Parse(cloneArr[0])] = int.Parse(cloneArr[1]);
 		}
-		SpeedUpReelShan = ConfigList(Nodes, "shan");
-		m_MiddleBigIconList = ConfigList(Nodes, "big");
+		SpeedUpReelShan = ConfigList(resultNode, "shan");
+		m_MiddleBigIconList = ConfigList(resultNode, "big");
 		m_winLine.Clear();
 		m_winPoint.Clear();
 		m_winNum.Clear();
@@ -686,7 +681,7 @@ public partial class SlotsMachineDB : DataBase {
 		m_spePoint.Clear();
 		m_spePos.Clear();
 		m_SpinInFreeSpin = m_NowMission.FreeTime > 0;
-		string win = Nodes.Attributes["win"].Value;
+		string win = resultNode.Attributes["win"].Value;
 		if (win != string.Empty) {
 			foreach (string line in win.Split('|')) {
 				string[] lineArr = line.Split('_');
@@ -702,7 +697,7 @@ public partial class SlotsMachineDB : DataBase {
 				m_lastWin += long.Parse(lineArr[2]);
 			}
 		}
-		string spe = Nodes.Attributes["spe"].Value;
+		string spe = resultNode.Attributes["spe"].Value;
 		if (spe != string.Empty) {
 			foreach (string speWin in spe.Split('|')) {
 				SplitSpecWinStr(speWin);
@@ -713,11 +708,11 @@ public partial class SlotsMachineDB : DataBase {
 				}
 			}
 		}
-		m_FreeBet = int.Parse(Nodes.Attributes["mult"].Value);
+		m_FreeBet = int.Parse(resultNode.Attributes["mult"].Value);
 		if (m_FreeBet > 0) {
 			m_lastWin *= m_FreeBet;
 		}
-		int free = int.Parse(Nodes.Attributes["free"].Value);
+		int free = int.Parse(resultNode.Attributes["free"].Value);
 		m_SlotsResult = free > 0 ? EM_RewardStyle.freeSpinReward : (m_lastWin > 0 ? EM_RewardStyle.normalReward : EM_RewardStyle.noReward);
 		// A free spin is counted and its win added to the round; new free spins start or extend it.
 		if (m_SpinInFreeSpin) {
@@ -760,20 +755,20 @@ public partial class SlotsMachineDB : DataBase {
 			DailyBar_CallBack(string.Empty);
 		}
 	}
-	public void DailyBar_CallBack(string xml)
+	public void DailyBar_CallBack(string dailyBar)
 	{
-		if (xml != string.Empty) {
+		if (dailyBar != string.Empty) {
 			// Fields are type_scr_go_all_bonusC[_bonusAll], in the time bar's order, so
 			// "1_a_4_10_50" gives go 4, all 10, bonusC 50 and bonusAll 0. At least five fields
 			// are required.
-			string[] xmlArr = xml.Split (new char[]{ '_' });
-			m_DailyBarType = int.Parse (xmlArr [0]);
-			m_DailyBarScr = xmlArr [1];
-			m_DailyBarGo = int.Parse (xmlArr [2]);
-			m_DailyBarAll = int.Parse (xmlArr [3]);
-			m_DailyBarBonusC = int.Parse(xmlArr [4]);
-			if (xmlArr.Length > 5) {
-				m_DailyBarBonusAll = int.Parse (xmlArr [5]);
+			string[] fields = dailyBar.Split (new char[]{ '_' });
+			m_DailyBarType = int.Parse (fields [0]);
+			m_DailyBarScr = fields [1];
+			m_DailyBarGo = int.Parse (fields [2]);
+			m_DailyBarAll = int.Parse (fields [3]);
+			m_DailyBarBonusC = int.Parse(fields [4]);
+			if (fields.Length > 5) {
+				m_DailyBarBonusAll = int.Parse (fields [5]);
 			} else {
 				m_DailyBarBonusAll = 0;
 			}
@@ -803,23 +798,23 @@ public partial class SlotsMachineDB : DataBase {
 		string[] winInfoStr = WinInfo.Split(new char[]{','});
 		List<string> winInfoList = new List<string>(winInfoStr);
 		
-		int ruleOrder;
+		int cellIndex;
 		int winIconId;
 		
 		for(int i = 0; i < winInfoList.Count; i++)
 		{
-			ruleOrder = int.Parse(ruleInfoList[i]);
+			cellIndex = int.Parse(ruleInfoList[i]);
 			winIconId = int.Parse(winInfoList[i]);
 			// Zero means the cell is still empty. When two winning lines disagree on a cell, that
 			// cell becomes 11; for example, icon 3 followed by icon 5 on the same cell gives 11.
-			if(m_slotsIcon[ruleOrder] == 0)
+			if(m_slotsIcon[cellIndex] == 0)
 			{
-				m_slotsIcon[ruleOrder] = winIconId;
+				m_slotsIcon[cellIndex] = winIconId;
 			}
 			else
 			{
-				if(m_slotsIcon[ruleOrder] != winIconId){
-					m_slotsIcon[ruleOrder] = 11;
+				if(m_slotsIcon[cellIndex] != winIconId){
+					m_slotsIcon[cellIndex] = 11;
 				}
 			}
 		}
@@ -913,8 +908,7 @@ public partial class SlotsMachineDB : DataBase {
 		m_Imgs.Clear();
 		for(int i = 0; i < m_RowCount; i++)
 		{
-			List<string> list = new List<string>();
-			m_Imgs.Add(i,list);
+			m_Imgs.Add(i, new List<string>());
 		}
 	}
 	//排列老虎机的图标
@@ -924,19 +918,19 @@ public partial class SlotsMachineDB : DataBase {
 		{
 			Debug.LogError("老虎机列信息超出范围，请检查调用位置");
 			// An out-of-range reel yields one "-1" per icon, e.g. "-1,-1,-1" for three.
-			string wn2 = string.Empty;
+			string emptyRowInfo = string.Empty;
 			for(int i = 0; i < m_IconInRowCount;i++)
 			{
 				if(i < m_IconInRowCount - 1)
 				{
-					wn2 += "-1,";
+					emptyRowInfo += "-1,";
 				}
 				else
 				{
-					wn2 += "-1";
+					emptyRowInfo += "-1";
 				}
 			}
-			return wn2;
+			return emptyRowInfo;
 		}
 		// A reel's first cell index is the sum of the heights of the reels before it; for
 		// MonkeyKingGraze, reel 2 starts at 7 and holds 5 icons.
@@ -945,19 +939,19 @@ public partial class SlotsMachineDB : DataBase {
 		{
 			rowStartNum += m_IconEachRow[i];
 		}
-		string wn = string.Empty;
+		string rowInfo = string.Empty;
 		for(int i = 0; i < m_IconEachRow[rowNum];i++)
 		{
 			if(i < m_IconEachRow[rowNum] - 1)
 			{
-				wn += m_slotsIcon[rowStartNum + i] + ",";
+				rowInfo += m_slotsIcon[rowStartNum + i] + ",";
 			}
 			else
 			{
-				wn += m_slotsIcon[rowStartNum + i];
+				rowInfo += m_slotsIcon[rowStartNum + i];
 			}
 		}
-		return wn;
+		return rowInfo;
 	}
 
 	private void stuffSlotsIcon2()
@@ -979,7 +973,7 @@ public partial class SlotsMachineDB : DataBase {
 	//随机填充老虎机图标
 	public int F_GetRandomSlotsIcon(int RowNum = 0, int Pos = 0)
     {
-		int wn = 0;
+		int iconId = 0;
 		if (m_SlotPanel == EM_SlotPanelType.ThreeThreeThree && RowNum >= 1 && RowNum <= 3)
         {
 			int pos = Pos % m_IconEachRow[RowNum];
@@ -996,14 +990,14 @@ public partial class SlotsMachineDB : DataBase {
 				rand *= 3;
 				rand += 56;
 				m_OldRandIcon.Add(int.Parse(m_CanShowLongIcon[rand].show[2]));
-				wn = int.Parse(m_CanShowLongIcon[rand].show[2]);
+				iconId = int.Parse(m_CanShowLongIcon[rand].show[2]);
 			}
 			else
 			{
 				// Later cells offset from the recorded base. With base 40, RowNum 2, pos 1 and
 				// three icons per reel, the result is 40 + 3 + 1 = 44. Pos / reel height selects
 				// which recorded base is used, so reel 1 must be filled before reels 2 and 3.
-				wn = m_OldRandIcon[row] + (RowNum - 1) * m_IconInRowCount + pos;
+				iconId = m_OldRandIcon[row] + (RowNum - 1) * m_IconInRowCount + pos;
 			}
 		}
 		else
@@ -1064,14 +1058,14 @@ public partial class SlotsMachineDB : DataBase {
 			// toward low indexes. With 7 icons, indexes 0 and 1 get 15 of 100 chances and the rest
 			// get 14.
 			index = index % ranIconStyle.Count;
-			wn = ranIconStyle [index];
+			iconId = ranIconStyle [index];
 		}
-		return wn;
+		return iconId;
 	}
 	//获取随机到的老虎机图标,外面需要检测是否还需要启动对应动画
 	private int RandSlotsIcon2(int RowNum, int Pos)
     {
-		int wn = 0;
+		int iconId = 0;
 		if (m_SlotPanel == EM_SlotPanelType.ThreeThreeThree && RowNum >= 1 && RowNum <= 3)
 		{
 			int pos = Pos % m_IconEachRow[RowNum];
@@ -1086,11 +1080,11 @@ public partial class SlotsMachineDB : DataBase {
 				rand *= 3;
 				rand += 56;
 				m_OldRandIcon.Add(int.Parse(m_CanShowLongIcon[rand].show[2]));
-				wn = int.Parse(m_CanShowLongIcon[rand].show[2]);
+				iconId = int.Parse(m_CanShowLongIcon[rand].show[2]);
 			}
 			else
 			{
-				wn = m_OldRandIcon[row] + (RowNum - 1) * m_IconInRowCount + pos;
+				iconId = m_OldRandIcon[row] + (RowNum - 1) * m_IconInRowCount + pos;
 			}
 		}
 		else
@@ -1141,9 +1135,9 @@ public partial class SlotsMachineDB : DataBase {
 			}
 			int index = UnityEngine.Random.Range(0, 1000);
 			index = index % ranIconStyle.Count;
-			wn = ranIconStyle [index];
+			iconId = ranIconStyle [index];
 		}
-		return wn;
+		return iconId;
 	}
 
 	//输出老虎机的图标信息

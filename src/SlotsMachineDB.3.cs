@@ -44,13 +44,13 @@ public partial class SlotsMachineDB : DataBase
         m_JackPotPosData.Clear();
         m_JackPotData.Clear();
         //int,int,float,float|
-        string[] dragonsData = jackPotMission.Split(',');
+        string[] jackPotEntries = jackPotMission.Split(',');
        
-        for (int i = 0; i < dragonsData.Length; i++)
+        for (int i = 0; i < jackPotEntries.Length; i++)
         {
             JackPotData tempJackPotData = new JackPotData();
 
-            string[] lineData = dragonsData[i].Split('_');
+            string[] lineData = jackPotEntries[i].Split('_');
 
             tempJackPotData.JackPotGo = int.Parse(lineData[1]);
             tempJackPotData.JackPotAll = int.Parse(lineData[2]);
@@ -461,11 +461,11 @@ public partial class SlotsMachineDB : DataBase
         }
     }
 
-    public bool F_IfIconContains(int Result)
+    public bool F_IfIconContains(int iconId)
     {
         for (int i = 0; i < m_slotsIcon.Count; i++)
         {
-            if (m_slotsIcon[i] == Result)
+            if (m_slotsIcon[i] == iconId)
             {
                 return true;
             }
@@ -473,12 +473,12 @@ public partial class SlotsMachineDB : DataBase
         return false;
     }
 
-    public List<int> F_IconContainsList(int Result)
+    public List<int> F_IconContainsList(int iconId)
     {
         List<int> resList = new List<int>();
         for (int i = 0; i < m_slotsIcon.Count; i++)
         {
-            if (m_slotsIcon[i] == Result)
+            if (m_slotsIcon[i] == iconId)
             {
                 resList.Add(i);
             }
@@ -734,8 +734,8 @@ public partial class SlotsMachineDB : DataBase
 
     public bool F_IsExitsSlotsType(EM_SlotsGameStyle type)
     {
-        string str = ((int)type).ToString();
-        if (m_NowMission.SlotsType.Count > 0 && m_NowMission.SlotsType.Contains(str))
+        string typeId = ((int)type).ToString();
+        if (m_NowMission.SlotsType.Count > 0 && m_NowMission.SlotsType.Contains(typeId))
         {
             return true;
         }
@@ -767,11 +767,10 @@ public partial class SlotsMachineDB : DataBase
 
     private void ReadPlayTableConfig()
     {
-        string missionName = m_NowMission.name;
-        string str = m_ControlMgr.m_ResHelper.F_GetStringInResPack(missionName, "PlayTable");
-        if (str != null)
+        string playTableXml = m_ControlMgr.m_ResHelper.F_GetStringInResPack(m_NowMission.name, "PlayTable");
+        if (playTableXml != null)
         {
-            m_xmlDoc.LoadXml(str);
+            m_xmlDoc.LoadXml(playTableXml);
             XmlNodeList nodeLs = m_xmlDoc.SelectNodes("root/PlayTable");
             if (nodeLs != null && nodeLs.Count > 0)
             {
@@ -847,12 +846,12 @@ public partial class SlotsMachineDB : DataBase
     /// </summary>
     private void ReadSlotsConfig()
     {
-        string str = m_ControlMgr.m_ResHelper.F_GetStringInResPack(m_NowMission.name, "SlotsConfig");
+        string slotsConfigXml = m_ControlMgr.m_ResHelper.F_GetStringInResPack(m_NowMission.name, "SlotsConfig");
         XmlNode node = null;
         m_CanShowLongIcon.Clear();
-        if (str != null)
+        if (slotsConfigXml != null)
         {
-            m_xmlDoc.LoadXml(str);
+            m_xmlDoc.LoadXml(slotsConfigXml);
             node = m_xmlDoc.SelectSingleNode("root/SlotsConfig");
             XmlNodeList nodeLs = m_xmlDoc.SelectNodes("root/LongIcon");
             for (int i = 0; i < nodeLs.Count; i++)

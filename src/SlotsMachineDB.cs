@@ -1157,38 +1157,38 @@ public partial class SlotsMachineDB : DataBase
         }
     }
 
-    public void SetSellectFreeSpin(int FreeSpinNum)
+    public void SetSellectFreeSpin(int freeSpinIndex)
     {
         // Holds the chosen index; -1 means no choice has been made yet.
-        m_SendFreeSpinSelect = FreeSpinNum;
+        m_SendFreeSpinSelect = freeSpinIndex;
         m_IsStartFreeSpin = true;
-        // FreeSpinNum is an index into m_SellectFreeSpinNumOne, not a spin count, and an index
+        // freeSpinIndex is an index into m_SellectFreeSpinNumOne, not a spin count, and an index
         // outside the list throws. FreeAll and FreeTime both get the chosen count, so the round
         // starts with all spins remaining.
-        m_NowMission.FreeAll = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[FreeSpinNum];
-        m_NowMission.FreeTime = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[FreeSpinNum];
+        m_NowMission.FreeAll = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[freeSpinIndex];
+        m_NowMission.FreeTime = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[freeSpinIndex];
         // The win total of the round starts at zero, so wins from an earlier round are not carried
         // in.
         m_NowMission.FreeBonusAll = 0;
     }
 
-    public void SetTurnTableFreeSpin(int FreeSpinNum)
+    public void SetTurnTableFreeSpin(int freeSpinCount)
     {
         // Here the argument is the spin count itself, not an index.
         m_IsStartFreeSpin = true;
-        m_NowMission.FreeAll = FreeSpinNum;
-        m_NowMission.FreeTime = FreeSpinNum;
+        m_NowMission.FreeAll = freeSpinCount;
+        m_NowMission.FreeTime = freeSpinCount;
         m_NowMission.FreeBonusAll = 0;
     }
 
-    public void SetSellectBonusAndSpin(int FreeBonusALLNum , int FreeSpinNum)
+    public void SetSellectBonusAndSpin(int FreeBonusALLNum , int freeSpinIndex)
     {
-        m_SendFreeSpinSelect = FreeSpinNum;
+        m_SendFreeSpinSelect = freeSpinIndex;
         m_IsStartFreeSpin = true;
-        // As in SetSellectFreeSpin, FreeSpinNum is an index into m_SellectFreeSpinNumOne, and both
+        // As in SetSellectFreeSpin, freeSpinIndex is an index into m_SellectFreeSpinNumOne, and both
         // totals get the count at that index.
-        m_NowMission.FreeAll = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[FreeSpinNum];
-        m_NowMission.FreeTime = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[FreeSpinNum];
+        m_NowMission.FreeAll = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[freeSpinIndex];
+        m_NowMission.FreeTime = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.m_SellectFreeSpinNumOne[freeSpinIndex];
         m_NowMission.FreeBonusAll = 0;
     }
 }

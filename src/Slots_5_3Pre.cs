@@ -125,10 +125,10 @@ public class Slots_5_3Pre : ViewBase, EventHandler
     {
         if (m_RespinAudio == null)
         {
-            string name = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-            if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(name, "RespinTrigger") != null)
+            string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+            if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "RespinTrigger") != null)
             {
-                m_RespinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(name, "RespinTrigger");
+                m_RespinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "RespinTrigger");
             }
         }
     }
@@ -474,7 +474,7 @@ public class Slots_5_3Pre : ViewBase, EventHandler
                         }
                     }
 
-                    int firstIndex = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(0);
+                    int firstIcon = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(0);
 
                     for (int i = 0; i < RowPass.Count; i++)
                     {
@@ -486,7 +486,7 @@ public class Slots_5_3Pre : ViewBase, EventHandler
 
                             for (int j = m_ControlMgr.m_DBMgr.m_slotsDB.V_AddIconEachRow[i]; j < m_ControlMgr.m_DBMgr.m_slotsDB.V_AddIconEachRow[i] + eachNum; j++)
                             {
-                                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(j) != firstIndex && m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(j) != 11)
+                                if (m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(j) != firstIcon && m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(j) != 11)
                                 {
                                     RowPass[i] = false;
 
@@ -763,7 +763,7 @@ public class Slots_5_3Pre : ViewBase, EventHandler
         Slots_RowPre _rowImgScr = _rowImgObj.GetComponent<Slots_RowPre>();
         if (_rowImgScr != null)
         {
-            _rowImgScr.recvObj = this.gameObject;
+            _rowImgScr.recvObj = gameObject;
             _rowImgScr.F_InitImg(rowNum, isFirst, SlotType, _pos);
         }
         else
@@ -1317,18 +1317,18 @@ public class Slots_5_3Pre : ViewBase, EventHandler
             }
             else if (m_RecvCount == RowLists.Length && RowPassStart[m_RecvCount - 1])
             {
-                bool mode = false;
+                bool anyRowStarted = false;
                 for (int i = 0; i < RowPassStart.Count; i++)
                 {
                     if (!RowPassStart[i])
                     {
-                        mode = true;
+                        anyRowStarted = true;
                         break;
                     }
                 }
                 m_StopRowNum++;
 
-                if (!mode)
+                if (!anyRowStarted)
                 {
                     IsSendEndMsg();
                     m_StopRowNum = 0;

@@ -39,15 +39,15 @@ public class Slots_RowPre : ViewBase
         }
     }
 
-    public void F_RunOut(bool flag = false)
+    public void F_RunOut(bool isFast = false)
     {
-        m_IsFast = flag;
+        m_IsFast = isFast;
         m_IsRun = true;
         m_EndChangeIcon = 0;
     }
 
     //停下: scatter提示, 立即停, 延后停, 依次停下一列
-    public void F_RecvEnd(bool a = false, bool b = false, bool c = false, bool d = false)
+    public void F_RecvEnd(bool scatterHint = false, bool stopNow = false, bool stopLate = false, bool stopInTurn = false)
     {
         SlotsMachineDB slotsDB = m_ControlMgr.m_DBMgr.m_slotsDB;
         string[] result = slotsDB.F_GetSlotsRowInfo(m_RowNum).Split(',');
@@ -58,15 +58,15 @@ public class Slots_RowPre : ViewBase
         m_IsRun = false;
         m_IsLand = true;
         float height = slotsDB.V_RowPexW * m_Icons.Count;
-        transform.localPosition = new Vector3(0, b ? m_EndPos : m_EndPos + (c ? 2 : 1) * height, -1);
-        if (a)
+        transform.localPosition = new Vector3(0, stopNow ? m_EndPos : m_EndPos + (stopLate ? 2 : 1) * height, -1);
+        if (scatterHint)
         {
             recvObj.SendMessage("PlayBonusScatterEff");
         }
         // A stop held back by F_RecvEndDelay is carried on by the clone (IconStopChangeClone).
         m_SendNext = !m_StopDelay;
         m_StopDelay = false;
-        m_NextTime = d ? slotsDB.RowStopDelayTime : 0f;
+        m_NextTime = stopInTurn ? slotsDB.RowStopDelayTime : 0f;
     }
 
     public void F_RecvEndDelay()

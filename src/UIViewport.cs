@@ -41,10 +41,10 @@ public class UIViewport : MonoBehaviour
 
 			// The orthographic size scales with the viewport's height fraction, so content keeps
 			// its on-screen scale.
-			float param = fullSize * rect.height;
+			float orthoSize = fullSize * rect.height;
 
 			if (rect != mCam.rect) mCam.rect = rect;
-			if (mCam.orthographicSize != param) mCam.orthographicSize = param;
+			if (mCam.orthographicSize != orthoSize) mCam.orthographicSize = orthoSize;
 		}
 	}
 }

@@ -123,7 +123,7 @@ public class UserLoadingMgr : ViewBase, EventHandler
 						m_ControlMgr.m_ResHelper.F_CleanAllLoadResPack();
 						// First-time tutorial players stop here; closing the alert calls
 						// CloseFacebookLogin, which resumes the bar.
-						m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FacebookLogin,string.Empty,this.gameObject,"CloseFacebookLogin");
+						m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FacebookLogin,string.Empty,gameObject,"CloseFacebookLogin");
 						HelpObj.SetActive(false);
 					}
 					else
@@ -143,7 +143,7 @@ public class UserLoadingMgr : ViewBase, EventHandler
 					m_CheckFacebookLogin = true;
 					m_IfStartPrecent = false;
 					m_ControlMgr.m_ResHelper.F_CleanAllLoadResPack();
-					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FacebookLogin,string.Empty,this.gameObject,"CloseFacebookLogin");
+					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.FacebookLogin,string.Empty,gameObject,"CloseFacebookLogin");
 
 					prog_Load.gameObject.SetActive(false);
 					HelpObj.SetActive(false);

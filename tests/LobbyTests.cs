@@ -14,7 +14,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 7-11: the "Scence" lobby against the server stand-in's lobby data.
+/// The "Scence" lobby against the server stand-in's lobby data.
 /// </summary>
 public class LobbyTests : IDisposable
 {

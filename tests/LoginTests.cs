@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-6: the Login scene that the example builds.
+/// The Login scene that the example builds.
 /// </summary>
 public class LoginTests
 {

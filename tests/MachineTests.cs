@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 12-17: SlotsMachineDB as DBMgr holds it, with the mission "Buffalo".
+// SlotsMachineDB as DBMgr holds it, with the mission "Buffalo".
 public class MachineTests : EventHandler
 {
     private readonly List<string> m_Events = new List<string>();
@@ -57,7 +57,7 @@ public class MachineTests : EventHandler
     }
 
     [Fact]
-    public void Job12_EnterBuffalo_SetsBetConfigReelsAndPlayTable_ThenANoPackMachineGetsDefaults()
+    public void EnterBuffalo_SetsBetConfigReelsAndPlayTable_ThenANoPackMachineGetsDefaults()
     {
         SlotsMachineDB db = Boot();
         SceneManager.LoadScene("Scence");
@@ -120,7 +120,7 @@ public class MachineTests : EventHandler
     }
 
     [Fact]
-    public void Job13_LinesAndBets_RecomputeTheCostAndSendSlotsInfoChange()
+    public void LinesAndBets_RecomputeTheCostAndSendSlotsInfoChange()
     {
         SlotsMachineDB db = Boot();
         db.F_InitSlots(Buffalo());
@@ -234,7 +234,7 @@ public class MachineTests : EventHandler
     }
 
     [Fact]
-    public void Job14_DoubleGame_AsksTheServerAndSendsTheResult()
+    public void DoubleGame_AsksTheServerAndSendsTheResult()
     {
         SlotsMachineDB db = Boot(EM_GAMEEVENT.DoubleGame);
         db.F_InitSlots(Buffalo());
@@ -270,7 +270,7 @@ public class MachineTests : EventHandler
     }
 
     [Fact]
-    public void Job15_TimeBarFromTheServer_AndTheDailyBar()
+    public void TimeBarFromTheServer_AndTheDailyBar()
     {
         SlotsMachineDB db = Boot(EM_GAMEEVENT.TimeBar);
         db.F_InitSlots(Buffalo());
@@ -309,7 +309,7 @@ public class MachineTests : EventHandler
     }
 
     [Fact]
-    public void Job16_JackPotAndDragonsData()
+    public void JackPotAndDragonsData()
     {
         SlotsMachineDB db = Boot();
         db.F_SetJackPotMission("0_3_10_1.5_100,1_0_5_2_200");
@@ -333,7 +333,7 @@ public class MachineTests : EventHandler
     [InlineData("choice", 10)]
     [InlineData("turntable", 7)]
     [InlineData("bonus", 15)]
-    public void Job17_FreeSpinChoice_StartsTheRound(string kind, int spins)
+    public void FreeSpinChoice_StartsTheRound(string kind, int spins)
     {
         SlotsMachineDB db = Boot();
         MissionDB.MissionInfo mission = Buffalo();

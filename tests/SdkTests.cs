@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 23-31: the SDK start, push news, AppsFlyer, the ad gift and the small components.
+/// The SDK start, push news, AppsFlyer, the ad gift and the small components.
 /// </summary>
 public class SdkTests
 {

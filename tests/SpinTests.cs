@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18-20: spinning in the machine scene that `enter Buffalo` opens from the lobby.
+/// Spinning in the machine scene that `enter Buffalo` opens from the lobby.
 /// </summary>
 public class SpinTests : EventHandler, IDisposable
 {
@@ -135,7 +135,7 @@ public class SpinTests : EventHandler, IDisposable
     }
 
     [Fact]
-    public void Job18_ASpinRunsTheReelsInTurnStopsThemOnTheBoardAndCreditsTheWin()
+    public void ASpinRunsTheReelsInTurnStopsThemOnTheBoardAndCreditsTheWin()
     {
         Enter();
         long coins = Lv.V_GetNowPoint;
@@ -256,7 +256,7 @@ public class SpinTests : EventHandler, IDisposable
     }
 
     [Fact]
-    public void Job19_ReelEventsHideShowAndChangeIcons()
+    public void ReelEventsHideShowAndChangeIcons()
     {
         Enter();
         UISprite[] reel1 = Strip(1).GetComponentsInChildren<UISprite>();
@@ -376,7 +376,7 @@ public class SpinTests : EventHandler, IDisposable
     }
 
     [Fact]
-    public void Job20_AdminTestShowsItsEntriesForcesTestSpinsAndSetsReelSpeeds()
+    public void AdminTestShowsItsEntriesForcesTestSpinsAndSetsReelSpeeds()
     {
         Enter();
         MissionDB.MissionInfo mission = Db.V_NowMission;
