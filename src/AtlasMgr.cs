@@ -46,8 +46,8 @@ public class AtlasMgr
 
     private UIAtlas NewAtlas(string name)
     {
-        GameObject obj = new GameObject(name + "Atlas");
-        Object.DontDestroyOnLoad(obj);
-        return obj.AddComponent<UIAtlas>();
+        GameObject atlasObject = new GameObject(name + "Atlas");
+        Object.DontDestroyOnLoad(atlasObject);
+        return atlasObject.AddComponent<UIAtlas>();
     }
 }

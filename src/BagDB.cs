@@ -31,10 +31,10 @@ public class BagDB : DataBase
 
     public void F_GetGiftById(string id, int flag)
     {
-        Hashtable hashtable = new Hashtable();
-        hashtable.Add("id", id);
-        hashtable.Add("flag", flag);
-        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("gift", hashtable, Gift_CallBack, false);
+        Hashtable par = new Hashtable();
+        par.Add("id", id);
+        par.Add("flag", flag);
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("gift", par, Gift_CallBack, false);
     }
 
     private void Gift_CallBack(string xml)

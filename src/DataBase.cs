@@ -40,9 +40,9 @@ public class DataBase
         return doc.SelectSingleNode("root/" + name);
     }
 
-    protected static string Attr(XmlNode node, string name, string empty)
+    protected static string Attr(XmlNode node, string name, string fallback)
     {
-        return node == null || node.Attributes[name] == null ? empty : node.Attributes[name].Value;
+        return node == null || node.Attributes[name] == null ? fallback : node.Attributes[name].Value;
     }
 
     protected static string Text(string xml, string name)

@@ -21,9 +21,9 @@ public class EventMgr
 
     public void F_UnregisterObj(EventHandler handler)
     {
-        foreach (List<EventHandler> list in m_Handlers.Values)
+        foreach (List<EventHandler> handlers in m_Handlers.Values)
         {
-            list.Remove(handler);
+            handlers.Remove(handler);
         }
     }
 
@@ -33,9 +33,9 @@ public class EventMgr
         {
             return;
         }
-        List<EventHandler> list = m_Handlers[eventId];
-        list.RemoveAll(IsDestroyed);
-        foreach (EventHandler handler in list.ToArray())
+        List<EventHandler> handlers = m_Handlers[eventId];
+        handlers.RemoveAll(IsDestroyed);
+        foreach (EventHandler handler in handlers.ToArray())
         {
             if (!IsDestroyed(handler))
             {
@@ -46,7 +46,7 @@ public class EventMgr
 
     private static bool IsDestroyed(EventHandler handler)
     {
-        UnityEngine.Object obj = handler as UnityEngine.Object;
-        return handler is UnityEngine.Object && obj == null;
+        UnityEngine.Object unityObject = handler as UnityEngine.Object;
+        return handler is UnityEngine.Object && unityObject == null;
     }
 }

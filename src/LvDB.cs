@@ -56,9 +56,9 @@ public class LvDB : DataBase
     /// </summary>
     public override void F_GetGameDataFromServer()
     {
-        Hashtable hashtable = new Hashtable();
-        hashtable.Add("box", "1");
-        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getSlotDynamicInfo", hashtable, Information_CallBack, false);
+        Hashtable par = new Hashtable();
+        par.Add("box", "1");
+        m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getSlotDynamicInfo", par, Information_CallBack, false);
     }
 
     public void DayBonus_CallBack(string xml)

@@ -108,8 +108,8 @@ public class ResHelper
     public string F_GetStringInResPack(string packName, string resName)
     {
         AssetBundle pack = LoadResPack(packName);
-        TextAsset text = pack == null ? null : pack.LoadAsset(resName) as TextAsset;
-        return text == null ? null : text.text;
+        TextAsset textAsset = pack == null ? null : pack.LoadAsset(resName) as TextAsset;
+        return textAsset == null ? null : textAsset.text;
     }
 
     public AudioClip F_GetAudioClipInResPack(string packName, string resName)

@@ -1111,15 +1111,15 @@ public class ScenceView : ViewBase, EventHandler
 			ScencePanelFather.SetActive(true);
 		}
 		m_PassTime = 0f;
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("box", "1");
+		Hashtable par = new Hashtable();
+		par.Add("box", "1");
 		if (m_ControlMgr.m_PhoneHelper.HasCheckMission)
 		{
-			m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getSlotDynamicInfo", hashtable, MissionAndPay_CallBack, false);
+			m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getSlotDynamicInfo", par, MissionAndPay_CallBack, false);
 		}
 		else
 		{
-			m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getSlotDynamicInfo", hashtable, MissionAndPay_CallBack, true);
+			m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getSlotDynamicInfo", par, MissionAndPay_CallBack, true);
 		}
 	}
 

@@ -249,19 +249,19 @@ public class SettingDB : DataBase
     /// </summary>
     public NewsInfo F_GetNewByIndex(int index)
     {
-        int num = V_NewInfoNum - 1 - index;
+        int slot = V_NewInfoNum - 1 - index;
         NewsInfo info = new NewsInfo();
-        info.NewsTime = PlayerPrefs.GetString("NewsTime_" + num);
-        info.NewsBody = PlayerPrefs.GetString("NewsBody_" + num);
+        info.NewsTime = PlayerPrefs.GetString("NewsTime_" + slot);
+        info.NewsBody = PlayerPrefs.GetString("NewsBody_" + slot);
         return info;
     }
 
     public void F_AddNew(string body)
     {
-        int num = V_NewInfoNum;
-        PlayerPrefs.SetString("NewsTime_" + num, System.DateTime.Now.ToString("yyyy_M_d_H_m_s"));
-        PlayerPrefs.SetString("NewsBody_" + num, body);
-        V_NewInfoNum = num + 1;
+        int slot = V_NewInfoNum;
+        PlayerPrefs.SetString("NewsTime_" + slot, System.DateTime.Now.ToString("yyyy_M_d_H_m_s"));
+        PlayerPrefs.SetString("NewsBody_" + slot, body);
+        V_NewInfoNum = slot + 1;
         PlayerPrefs.Save();
     }
 

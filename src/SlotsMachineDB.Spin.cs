@@ -585,7 +585,7 @@ public partial class SlotsMachineDB : DataBase {
 		// every case so that the waiting UI can continue.
 		if (resultNode!=null) {
 			if (resultNode.Attributes["wm"] != null) {
-				m_DoubleGameResult = (resultNode.Attributes["wm"].Value == "true")?true:false;
+				m_DoubleGameResult = resultNode.Attributes["wm"].Value == "true";
 			} else {
 				m_DoubleGameResult = false;
 			}
